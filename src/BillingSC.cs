@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Switch asset for billing.
+/// </summary>
+public class BillingSC : ScriptableObject
+{
+	[SerializeField] public bool isEnable   = true;
+}
