@@ -710,7 +710,7 @@ public class BaseScene : MonoBehaviour {
     /// <param name="_charID">キャラクター番号</param>
     /// <param name="_isBattle">戦闘か否か</param>
     /// <return>技リストを表示できたか</return>
-    protected bool OnSkillList(int _skillID, bool _isBattle, int _charID, int _charImageNum, bool _isSilence)
+    protected bool OnSkillList(int _skillID, bool _isBattle, int _charID, int _charImageNum, bool _isSilence = false)
     {
         UIManager uIMgr = SingletonMonoBehaviour<UIManager>.Instance;
         OriginalGameData opd = SingletonMonoBehaviour<OriginalGameData>.Instance;

@@ -291,6 +291,7 @@ public class Billing : SingletonMonoBehaviour<Billing>
 
     public const int CONNECT_BUY = 0;
     public const int CONNECT_UPDATE = 1;
+    public enum eBuyingItemCode { PriceTable = CONNECT_BUY, HeroPoint = CONNECT_BUY }   // 購入画面の起動（どちらも購入接続）
 
     public bool IsShopProc { get; set; }
 

@@ -246,7 +246,7 @@ public class CaptureManager : SingletonMonoBehaviour<CaptureManager>
 
 
 	//インスタンス
-	public void Init( bool _isAwake )
+	public void Init( bool _isAwake = false )
 	{
 		this.IsCapture = false ;
 		this.IsCaptureWait = false ;
@@ -315,7 +315,7 @@ public class CaptureManager : SingletonMonoBehaviour<CaptureManager>
 	/// カメラ機能の権限がおりているかを確認する
 	/// </summary>
 	/// <param name="" =>開発者用</param>
-	public void CheckPermit(bool _isInit)
+	public void CheckPermit(bool _isInit = false)
 	{
 		bool b_ret = Util.PermissionCheck( "android.permission.WRITE_EXTERNAL_STORAGE" ) ;
 

@@ -224,6 +224,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager> {	// Effect�
 	public const int SCENE_KIND_ALL = 0;
 	public const int SCENE_KIND_FIELD = 1;
 	public const int SCENE_KIND_BATTLE = 2;
+	public static class eEffectDataClearState { public const int First_TurnChange = SCENE_KIND_ALL; }	// DataClear の引数（全シーン分を消去）
 
 	// トラッキング対象
 	public const int TRAKING_KIND_CAMERA = 0;

@@ -25,6 +25,7 @@ public class FPSManager : SingletonMonoBehaviour < FPSManager > {
 		NonSync = 0,			// 設定したFPS値を使用する（同期しない）
 		Sync = 1,			// ディスプレイの更新に合わせる
 		HalfSync = 2,		// ディスプレイの更新の半分の値を使用する（30FPS）
+		ePerformanceFirst = NonSync, eNormal = Sync, ePowerSave = HalfSync,	// 別名（OriginalGameData が使用）
 	}
 
 	[Tooltip( "FrameRateの同期設定を選択してください。\nNonSync：設定したFPS値を使用\nSync：ディスプレイの更新に合わせる（60FPS？）\nHalfSync：ディスプレイの更新の半分の値を使用（30FPS？）\nプレイ中に値を変更した場合は、\n右クリックから Update を選択してください。")]

@@ -1259,7 +1259,7 @@ public class FieldScene : BaseScene
 	}
 	#endregion
 	#region 直面の開始
-	public void HoldDataAllPrev (int _scene)
+	public void HoldDataAllPrev (int _scene = 0)
 	{
 		SceneChangeDataHold sch = SceneChangeDataHold.Instance;
 		CharacterManager cm = CharacterManager.Instance;

@@ -13,6 +13,7 @@ public class MapLoadData{
 	public bool[]				checkData;
 	[SerializeField]
 	public sMapLoadIconData[]	iconData;
+	public enum LoadIconData { POS_X = 0, POS_Y = 1, KIND = 2, FLAG_CNT = 3 }	// iconData[].data の列
 
 	/* コンストラクタ
 	 */

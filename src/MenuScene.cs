@@ -10,6 +10,8 @@ using eUIKind = UserUI.eUIKind;
 /// </summary>
 public class MenuScene: BaseScene
 {
+    public enum eItemAddData { SHOP_BUY = 4, SHOP_SELL = 5 }    // itemData の列（購入額・売却額）
+    public enum eSelectItemKind { SystemMenu = SaveDataHeader.SDH.SD_SYS_PAD_FIXED }    // dataSys の列（パッド固定）
     // ----- EX設定数 -----
     const int EX_INT_LEN = 17;      // int型の数
     const int EX_FLOAT_LEN = 2;     // float型の数

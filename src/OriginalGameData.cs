@@ -99,6 +99,7 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 	public int BattlePartyLength	= -1;
 	public const int BT_ST_PLAYER	= 0;
 	public const int BT_ST_ENEMY	= 1;
+	public const float CONST_CANVAS_WIDTH = 1334f, CONST_CANVAS_HEIGHT = 750f;	// 基準キャンバスサイズ（BattleScene の 1334x750 と同じ）
 	public bool[,] btSK_PL_prev		= new bool[4,10];
 	public int[,,] btSK_PL			= new int[4,10,6];
 	public int[,] btSK_EN			= new int[5,6];
@@ -2498,7 +2499,7 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 		}
 	}
 
-	public int GetCalcCombo(int _type, int _count)
+	public int GetCalcCombo(int _type, int _count = 0)
 	{
 		// Only the first two swings can chain. At _count 1 the rate is halved.
 		if(_count >= 2)	return 0;
@@ -2617,7 +2618,7 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 		return Mathf.Clamp(critical, 0 ,100);
 	}
 
-	public int GetCalcAttack(int _st, int _type, int _count, bool _isCR, bool _isSkill)
+	public int GetCalcAttack(int _st, int _type, int _count = 0, bool _isCR = false, bool _isSkill = false)
 	{
 		float attack	= 0;
 		if(!_isSkill)

@@ -363,7 +363,7 @@ public class TitleScene : BaseScene
         bool _r_get_button = false;
         if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
         {
-            _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+            _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
         // B入力はNoのように処理する
         }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
         {
@@ -373,7 +373,7 @@ public class TitleScene : BaseScene
         
         // With no key result and no on-screen Yes/No press, the dialog stays open for another
         // frame.
-        if(!_r_get_button && !ui.IsButtonEventYesNo(out _r_yesno)) return true;
+        if(!_r_get_button && !ui.IsButtonEventYesNo(ref _r_yesno)) return true;
         
         if(!_r_yesno)
         {
@@ -464,7 +464,7 @@ public class TitleScene : BaseScene
             // A入力
             }else if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
             {
-                _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+                _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
             // B入力はNoのように処理する
             }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
             {
@@ -478,7 +478,7 @@ public class TitleScene : BaseScene
             _r_yesno = false;
         }
         
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             if(_r_yesno)
             {
@@ -541,7 +541,7 @@ public class TitleScene : BaseScene
         bool _r_get_button = false;
         if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
         {
-            _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+            _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
         // B入力はNoのように処理する
         }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
         {
@@ -549,7 +549,7 @@ public class TitleScene : BaseScene
             _r_yesno = false;
         }
         
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             if(_r_yesno)
             {
@@ -588,7 +588,7 @@ public class TitleScene : BaseScene
         bool _r_get_button = false;
         if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
         {
-            _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+            _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
         // B入力はNoのように処理する
         }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
         {
@@ -596,7 +596,7 @@ public class TitleScene : BaseScene
             _r_yesno = false;
         }
         
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             if(_r_yesno)
             {
@@ -632,7 +632,7 @@ public class TitleScene : BaseScene
         bool _r_get_button = false;
         if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
         {
-            _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+            _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
         // B入力はNoのように処理する
         }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
         {
@@ -640,7 +640,7 @@ public class TitleScene : BaseScene
             _r_yesno = false;
         }
         
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             if(_r_yesno)
             {
@@ -673,7 +673,7 @@ public class TitleScene : BaseScene
             // A入力
             }else if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
             {
-                _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+                _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
             // B入力はNoのように処理する
             }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
             {
@@ -687,7 +687,7 @@ public class TitleScene : BaseScene
             _r_yesno = false;
         }
         
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             if(_r_yesno)
             {
@@ -870,7 +870,7 @@ public class TitleScene : BaseScene
             // A入力
             }else if(hardKey.GetInputKey(eHardKeyKind.A, eHardKeyInput.Down))
             {
-                _r_get_button = hardKey.GetGroupButtonYesNo(out _r_yesno);
+                _r_get_button = hardKey.GetGroupButtonYesNo(ref _r_yesno);
             // B入力はNoのように処理する
             }else if(hardKey.GetInputKey(eHardKeyKind.B, eHardKeyInput.Down))
             {
@@ -889,7 +889,7 @@ public class TitleScene : BaseScene
         //--------------------------------------------------
         
         // EULA同意 or キャンセルかのボタンを取った
-        if(_r_get_button || ui.IsButtonEventYesNo(out _r_yesno))
+        if(_r_get_button || ui.IsButtonEventYesNo(ref _r_yesno))
         {
             ui.SetUIActive(UserUI.eUIKind.Canvas_Eula, false);
             

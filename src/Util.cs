@@ -390,7 +390,7 @@ public class Util : MonoBehaviour {
         return ret;
     }
 
-    public static void AddSafeComponent<T>(GameObject _obj, bool _isMulti) where T : UnityEngine.Component
+    public static void AddSafeComponent<T>(GameObject _obj, bool _isMulti = false) where T : UnityEngine.Component
     {
         // With _isMulti set, the duplicate check is skipped and another copy is always added.
         if (_isMulti == true)

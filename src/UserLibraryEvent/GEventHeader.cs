@@ -300,7 +300,7 @@ namespace UserLibraryEvent
 /// Dialogue window that adds no custom script steps; it closes the generic type over itself so the
 /// base class works with this concrete type.
 /// </summary>
-public class GMessage : UserLibraryEvent.AdventureMessage<UserLibrary.GMessage>
+public class GMessage : UserLibrary.AdventureMessage<UserLibrary.GMessage>
  
 
 	{

@@ -1,0 +1,6 @@
+/// <summary>
+/// ボタンの種類（ButtonController.ActionType。名前を使うコードはない）
+/// </summary>
+public enum eButtonType
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// FbAnalytics.AnalyticsSend で送るイベントの種類
+/// </summary>
+public enum eFbAnalyticsKind
+{
+	Screenshot,		// スクリーンショット
+}
