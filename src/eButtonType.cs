@@ -1,6 +1,9 @@
 /// <summary>
-/// ボタンの種類（ButtonController.ActionType。名前を使うコードはない）
+/// ボタンの種類（ButtonController.ActionType。UIManager が Yes/No ボタンを見分ける）
 /// </summary>
 public enum eButtonType
 {
+	Normal,
+	Yes,
+	No,
 }

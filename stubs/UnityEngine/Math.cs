@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine's math types: Mathf, Vector2, Vector3, Quaternion, Color, Rect.
+// Stand-in of the Unity engine's math types: Mathf, Vector2, Vector3, Quaternion, Color, Rect, Bounds.
 using System;
 
 namespace UnityEngine
@@ -88,6 +88,7 @@ namespace UnityEngine
 		public static Vector3 down { get { return new Vector3(0, -1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
+		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 		public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -256,5 +257,19 @@ namespace UnityEngine
 		}
 
 		public bool Contains(Vector2 p) { return p.x >= x && p.x < xMax && p.y >= y && p.y < yMax; }
+	}
+
+	public struct Bounds
+	{
+		public Vector3 center;
+		public Vector3 size;
+
+		public Bounds(Vector3 center, Vector3 size) { this.center = center; this.size = size; }
+
+		public Vector3 extents
+		{
+			get { return size * 0.5f; }
+			set { size = value * 2f; }
+		}
 	}
 }

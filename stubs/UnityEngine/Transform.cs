@@ -45,7 +45,7 @@ namespace UnityEngine
 			set { rotation = Quaternion.Euler(value.x, value.y, value.z); }
 		}
 
-		Vector3 lossyScale
+		public Vector3 lossyScale
 		{
 			get { return m_parent == null ? localScale : Vector3.Scale(m_parent.lossyScale, localScale); }
 		}
