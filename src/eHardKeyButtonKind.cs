@@ -29,6 +29,9 @@ public enum eHardKeyButtonKind
 	Menu_DConfig_Sel,
 	Menu_Rec,
 	Menu_Status_Button_0,
+	Menu_Status_Button_1,	// _0 にパーティの並び番号を足して使う（dataParty は４人）
+	Menu_Status_Button_2,
+	Menu_Status_Button_3,
 	Menu_Status_Sel,
 	Menu_Top_Button,
 	Menu_Top_Sel,

@@ -87,3 +87,13 @@ namespace UnityEngine.UI
 		public Vector2 spacing { get; set; } = new Vector2(0f, 0f);
 	}
 }
+
+namespace UnityEngine.UI
+{
+	/// <summary>A text or image shadow effect: its colour and offset are kept, nothing is drawn.</summary>
+	public class Shadow : MonoBehaviour
+	{
+		public Color effectColor { get; set; } = new Color(0f, 0f, 0f, 0.5f);
+		public Vector2 effectDistance { get; set; } = new Vector2(1f, -1f);
+	}
+}
