@@ -6,7 +6,7 @@ using UserUI;
 /* 各シーンが持つ内容：シーンに必要なクラスを作り、インスペクタの値を設定する
  * （シーンファイルとプレハブの代わり。足りない絵やオブジェクトは空のプレースホルダー）
  */
-public static class Scenes
+public static partial class Scenes
 {
 	public const string LOGO = "Scenes/LogoScene";
 	public const string INIT = "Scenes/InitScene";
