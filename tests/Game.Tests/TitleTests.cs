@@ -23,3 +23,15 @@ public class TitleTests
 		Assert.False(Run.Active("TitleUI/CanvasTitle/ButtonSpace/Continue"));
 	}
 }
+
+public class ButtonEventTests
+{
+	[Fact]
+	public void APressIsSeenInItsFrameOnly()
+	{
+		Run.Start();
+		Run.Commands("wait 10", "tap", "wait 1", "click TitleUI/CanvasTitle/ButtonSpace/NewGame");
+		Assert.True(Run.Active("TitleUI/Canvas_Eula"));
+		Assert.Equal(UserUI.eButtonUniquType.None, SingletonMonoBehaviour<UIManager>.Instance.GetButtonEventUnique());
+	}
+}
