@@ -20,6 +20,9 @@ public static partial class Scenes
 		Engine.RegisterScene( LOGO, Logo );
 		Engine.RegisterScene( INIT, Init );
 		Engine.RegisterScene( TITLE, Title );
+		Engine.RegisterScene( FIELD, Field );
+		Engine.RegisterScene( MENU, Menu );
+		Engine.RegisterScene( BATTLE, Battle );
 	}
 
 	/* ロゴシーン：ロゴ２枚と背景、常駐のシステムオブジェクト
@@ -61,6 +64,7 @@ public static partial class Scenes
 		system.AddComponent<EffectManager>();
 		system.AddComponent<CaptureManager>();
 		system.AddComponent<ButtonFlashManager>();
+		system.AddComponent<CharacterManager>();
 
 		// フェード（画面を覆う黒）、会話ウィンドウ（名前、本文）、選択肢
 		GameObject fade = Child( system, "Canvas_Fade" );
@@ -73,6 +77,17 @@ public static partial class Scenes
 		Child( talk, "Message" ).AddComponent<Text>();
 		talk.SetActive( false );
 		Child( system, "Canvas_Select" ).SetActive( false );
+		SaveIcon( system );
+	}
+
+	/* 自動セーブ中のアイコン（４コマ）
+	 */
+	static void SaveIcon( GameObject _ui )
+	{
+		GameObject canvas = Child( _ui, eUIKind.Canvas_SaveIcon.ToString() );
+		SaveIconController icon = canvas.AddComponent<SaveIconController>();
+		Engine.Set( icon, "SelfImage", Child( canvas, "Icon" ).AddComponent<Image>() );
+		Engine.Set( icon, "IconSprite", new Sprite[]{ new Sprite(), new Sprite(), new Sprite(), new Sprite() } );
 	}
 
 	/* 初期化シーン
@@ -124,7 +139,10 @@ public static partial class Scenes
 			dialog.SetActive( false );
 		}
 		Child( ui, eUIKind.Canvas_Title_Facebook.ToString() ).SetActive( false );
-		Child( ui, eUIKind.Canvas_Capture.ToString() ).SetActive( false );
+		// 権限の確認（名前決定の後、保存の権限がない時）
+		GameObject capture = Child( ui, eUIKind.Canvas_Capture.ToString() );
+		YesNo( capture, "PermissionCheck/Window/ButtonSpace" );
+		capture.SetActive( false );
 	}
 
 	//------------------------------------------------------------

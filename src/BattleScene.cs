@@ -1380,7 +1380,9 @@ public class BattleScene : BaseScene
 
 								default:
 									{
-										if(this.dt.btCount[_type][8] == 1)
+										// "Hit by a critical" reads the attacker's critical flag;
+										// _type is the defender here.
+										if(this.dt.btCount[this.dt.GetEnemyType(_type)][8] == 1)
 										{
 											_value = 2;
 										}
@@ -1919,11 +1921,12 @@ public class BattleScene : BaseScene
 			this.dt.btCount[_type][5]++;
 			this.dt.btCount[_type][11] = this.exData[I_USE_SKILL_ID];
 			this.dt.btCount[_type][10] = 5;
-			this.dt.UpdateBattleSkillData(_type, this.exData[I_USE_SKILL_CHARA], this.exData[I_USE_SKILL_ID]);
+			// The party's skill data is indexed by party slot, not by character ID.
+			this.dt.UpdateBattleSkillData(_type, this.exData[I_SKILL_SEL_NUM_CHAR], this.exData[I_USE_SKILL_ID]);
 
 			if (_type == 0)
 			{
-				this.dt.SkillUseCheckReset(this.exData[I_USE_SKILL_CHARA], this.exData[I_SKILL_LIST_ID]);
+				this.dt.SkillUseCheckReset(this.exData[I_SKILL_SEL_NUM_CHAR], this.exData[I_SKILL_LIST_ID]);
 			}
 		}
 	}
@@ -2106,9 +2109,10 @@ public class BattleScene : BaseScene
 						{
 							// A party attack takes its effect and position from the equipped
 							// weapon's entry in weaponData.
+							// An empty slot (-1) attacks bare-handed with the plain hit effect 0.
 							int _weapon = this.dt.dataChara[this.exData[I_TALK_CHAR_ID]][2];
-							_effID = this.dt.weaponData[this.dt.itemData[_weapon, 8], 5];
-							_effPos = this.dt.weaponData[this.dt.itemData[_weapon, 8], 6];
+							_effID = (_weapon == -1) ? 0 : this.dt.weaponData[this.dt.itemData[_weapon, 8], 5];
+							_effPos = (_weapon == -1) ? 0 : this.dt.weaponData[this.dt.itemData[_weapon, 8], 6];
 						}
 						break;
 					}

@@ -260,7 +260,7 @@ public class Billing : SingletonMonoBehaviour<Billing>
         if (this.gShop == null)
             return;
 
-        // Cleared again by GShop when it reaches SUB_PROC_END.
+        // Cleared again by GShop when it ends (ProcEnd).
         IsShopProc = true;
 
         this.gShop.StartUp(_connect, GShop.START_TYPE_GAME);
@@ -395,6 +395,7 @@ public class GShop {
 	void ProcEnd()
 	{
         IsActive = false;
+        Billing.Instance.IsShopProc = false;
         SingletonMonoBehaviour<OriginalGameData>.Instance.ShopEndAfterProc();
 	}
 
@@ -528,7 +529,7 @@ public class GShop {
 
 		case SUB_PROC_END:
 
-            Billing.Instance.IsShopProc = false;
+            // IsShopProc is cleared in ProcEnd, so the end timer still counts down.
             ProcEndStart();
 			SubProc = SUB_PROC_OTHER;
 			break;

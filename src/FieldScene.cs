@@ -1884,9 +1884,8 @@ public class FieldScene : BaseScene
 				instand_walk.Speed = speed / 100f;
 			}
 
-			// The sprite offset is in hundredths of a unit. It is applied only when both tile
-			// coordinates are nonzero.
-			if(pos_x != 0 && pos_y != 0)
+			// The sprite offset is in hundredths of a unit, applied when there is one.
+			if(instand_pos_x != 0 || instand_pos_y != 0)
 			{
 				Transform sprite_pos = instand.transform.Find("Sprite");
 				sprite_pos.localPosition = new Vector3(

@@ -11,6 +11,7 @@ public class LoadingManager : SingletonMonoBehaviour<LoadingManager>
 {
 	private Func<IEnumerator<float>> Action;
 	private IEnumerator<float> NowAction;
+	private int StartFrame;
 	private int ProcTotal;
 	private bool IsViewLoader;
 	private bool IsFirstLoad;
@@ -67,6 +68,8 @@ public class LoadingManager : SingletonMonoBehaviour<LoadingManager>
 			ProcTotal = _total;
 		}
 		NowAction = Action();
+		// ロード表示を出したフレームの次から処理を進める（呼んだシーンの更新が１回入る）
+		StartFrame = Time.frameCount + 1;
 	}
 
 	/* 更新処理：ロード処理を１ステップ進める
@@ -74,7 +77,7 @@ public class LoadingManager : SingletonMonoBehaviour<LoadingManager>
 	private void
 	Update()
 	{
-		if( NowAction == null ){
+		if( NowAction == null || Time.frameCount <= StartFrame ){
 			return;
 		}
 		if( !NowAction.MoveNext() ){

@@ -1297,6 +1297,11 @@ public class MenuScene: BaseScene
     /// </summary>
     private Sprite GetWeaponSprite(int _id)
     {
+        // 未装備（-1）なら画像なし
+        if( -1 == _id )
+        {
+            return null;
+        }
         return SingletonMonoBehaviour<OriginalTexture>.Instance
             .ItemSprite[ dt.itemData[_id, 9]]
             [ dt.itemData[_id, I_SINGLE_REC_VALUE] ];
@@ -1554,8 +1559,12 @@ public class MenuScene: BaseScene
         // ----- 現在の装備IDを取得 -----
         int bfId = -1;
         {
+            // 未装備（-1）なら bfId は -1 のまま
+            if( -1 == dt.dataChara[exData[I_EQUIP_CHAR_ID]][ isEx[IS_EQ_AT] ? 2 : 3 ] )
+            {
+            }
             // 武器装備中の場合
-            if( isEx[IS_EQ_AT] )
+            else if( isEx[IS_EQ_AT] )
             {
                 bfId = dt.itemData[
                     dt.dataChara[exData[I_EQUIP_CHAR_ID]][
@@ -1616,8 +1625,8 @@ public class MenuScene: BaseScene
         Text m_2text = null;
         // When both items raise the same stat, the difference is shown. For example, an old AT of
         // 12 and a new one of 15 shows ↑3. When they raise different stats, the old stat shows a
-        // loss and the new one a gain.
-        if( dt.weaponData[_now, m_kind] == dt.weaponData[_new, m_kind] )
+        // loss and the new one a gain. With nothing equipped (-1) only the gain is shown.
+        if( -1 != _now && dt.weaponData[_now, m_kind] == dt.weaponData[_new, m_kind] )
         {
             int m_colostate = dt.weaponData[_now, m_kind];
             switch( m_colostate )
@@ -1637,7 +1646,7 @@ public class MenuScene: BaseScene
         }
         else
         {
-            int m_colostate = dt.weaponData[_now, m_kind];
+            int m_colostate = ( -1 == _now ) ? -1 : dt.weaponData[_now, m_kind];
             switch( m_colostate )
             {
             case 0:
@@ -1651,7 +1660,7 @@ public class MenuScene: BaseScene
                 m_1text = EquipChangeDfText;
                 break;
             }
-            m_resultVal1 = -dt.weaponData[_now, m_value];
+            m_resultVal1 = ( -1 == _now ) ? 0 : -dt.weaponData[_now, m_value];
             m_colostate = dt.weaponData[_new, m_kind];
             switch( m_colostate )
             {

@@ -41,8 +41,9 @@ public class NewsLib{
 		if (this.mJavaClass == null)
 			return;
 
-		// Drops the reference without any native release call, so the next NewsShow builds a new
+		// Frees the native view, then drops the reference, so the next NewsShow builds a new
 		// object.
+		this.mJavaClass.Call (mMethodRelName);
 		this.mJavaClass = null;
 	}
 

@@ -274,7 +274,8 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 	{
 		if(IsPremium())
 			return;
-		if(SingletonMonoBehaviour<Billing>.Instance.IsBougthAdsDelete())
+		// Premium follows a bought item only.
+		if(!SingletonMonoBehaviour<Billing>.Instance.IsBougthAdsDelete())
 			return;
 		if(SysAdsDel)
 			return;
@@ -1081,13 +1082,9 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 	}
 	public void AddItem(int _id, int _value)
 	{
-		// When equipped copies push the free count to -1, one extra is added. Because the new
-		// total is built from that reduced free count, the worn copy stays counted in dataItem.
-		if(GetItem(_id) == -1)
-		{
-			_value += 1;
-		}
-		dataItem[_id] = (short)Mathf.Clamp(GetItem(_id) + _value, 0, (int)itemData[_id,6]);
+		// The stored count includes the copies worn by the party, so the change builds on it (not
+		// on GetItem's free count, which would drop the worn copies from the total).
+		dataItem[_id] = (short)Mathf.Clamp(dataItem[_id] + _value, 0, (int)itemData[_id,6]);
 	}
 	public int GetItem(int _id, bool _isEquipCount = false)
 	{

@@ -142,10 +142,9 @@ public class Util : MonoBehaviour {
 
         while (Time.time <= m_endTime)
         {
-            // m_count counts pairs but is used directly as the element index, so the pair offsets
-            // are read as overlapping elements. Only levels 1 to 3 are valid; level 0 returns
-            // early and higher values are out of range.
-            _action(_initPos.x + shakeList[_level][m_count], _initPos.y + shakeList[_level][m_count + 1]);
+            // m_count counts pairs; pair n is elements 2n and 2n+1. Only levels 1 to 3 are valid;
+            // level 0 returns early and higher values are out of range.
+            _action(_initPos.x + shakeList[_level][m_count * 2], _initPos.y + shakeList[_level][m_count * 2 + 1]);
 
             m_count++;
 
@@ -175,7 +174,7 @@ public class Util : MonoBehaviour {
         {
             for (int count = 0; count < m_length; count++)
             {
-                _action[count](_initPos[count].x + shakeList[_level][m_count], _initPos[count].y + shakeList[_level][m_count + 1]);
+                _action[count](_initPos[count].x + shakeList[_level][m_count * 2], _initPos[count].y + shakeList[_level][m_count * 2 + 1]);
             }
 
             m_count++;

@@ -17,6 +17,23 @@ namespace UserUI
 		Billing_Shop,
 		Billing_Check,
 
+		// 戦闘（BattleScene は攻撃 9・防御 10 を敵の行動の番号と同じ数で比べる）
+		Battle_Attack = 9,
+		Battle_Guard,
+		Battle_Item,
+		Battle_Escape,
+		Battle_Auto,
+		Battle_Hero,
+		Battle_Skill_1,
+		Battle_Skill_2,
+		Battle_Skill_3,
+		Battle_Skill_4,
+		Battle_Command_Cansel,
+		Battle_Revial,
+		Battle_Retry,
+		Battle_Lose_Back,
+		Result_Hero,
+
 		// タイトル
 		Title_NewGame,
 		Title_Continue,
@@ -35,23 +52,6 @@ namespace UserUI
 		Field_Ads,
 		Shop_Up,
 		Shop_Down,
-
-		// 戦闘
-		Battle_Attack,
-		Battle_Guard,
-		Battle_Item,
-		Battle_Escape,
-		Battle_Auto,
-		Battle_Hero,
-		Battle_Skill_1,
-		Battle_Skill_2,
-		Battle_Skill_3,
-		Battle_Skill_4,
-		Battle_Command_Cansel,
-		Battle_Revial,
-		Battle_Retry,
-		Battle_Lose_Back,
-		Result_Hero,
 
 		// メニュー
 		Menu_Chapter_Left,

@@ -4,4 +4,5 @@
 public enum eTileSetKind
 {
 	Noon,
+	Night,
 }

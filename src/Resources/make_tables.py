@@ -160,9 +160,9 @@ def weapon(r):
 # id, name, HP (W), AT, DF, critical, combo, avoid, level, gold, EXP (W), drop item, count, drop %,
 # skills [23..27], battle talk event (ev_talk_e), sprite index [29], effect id [33]
 ENEMIES = [
-    (0, '史莱姆', 30, 8, 3, 5, 5, 5, 1, 5, 6, 0, 1, 30, [3], 'TALK_E_00', 0, 1),
-    (1, '蝙蝠', 22, 10, 2, 5, 10, 15, 1, 4, 5, NONE, 0, 0, [], 'TALK_E_01', 1, 1),
-    (2, '森林狼', 120, 16, 6, 10, 10, 5, 3, 30, 40, 2, 1, 100, [3], 'TALK_E_02', 2, 4),
+    (0, '史莱姆', 40, 8, 25, 5, 5, 5, 1, 5, 6, 0, 1, 30, [3], 'TALK_E_00', 0, 1),
+    (1, '蝙蝠', 30, 10, 20, 5, 10, 15, 1, 4, 5, NONE, 0, 0, [], 'TALK_E_01', 1, 1),
+    (2, '森林狼', 200, 16, 30, 10, 10, 5, 3, 30, 40, 2, 1, 100, [3], 'TALK_E_02', 2, 4),
 ]
 
 
@@ -232,8 +232,9 @@ def encount_list(r):
 def encount_table(r):
     (id_, file_, ev, pattern, element, scale, draw, bg, bgm, se, boss, steal0, steal1, enemies,
      actions) = r
-    return (H(id_) + S(file_) + S(ev) + b''.join(H(v) for v in (pattern, element, scale, draw, bg, bgm, se))
-            + b(boss) + b''.join(H(v) for v in steal0 + steal1)
+    # EncountTable.Create reads the seven values and the boss flag before the two names
+    return (H(id_) + b''.join(H(v) for v in (pattern, element, scale, draw, bg, bgm, se))
+            + b(boss) + S(file_) + S(ev) + b''.join(H(v) for v in steal0 + steal1)
             + H(len(enemies)) + b''.join(H(e) for e in enemies)
             + b''.join(H(a) + H(s) + H(u) for a, s, u in actions))
 

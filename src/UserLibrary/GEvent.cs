@@ -1720,7 +1720,7 @@ namespace UserLibrary
 
                 //* EnemyList
                 case 7007:
-                    SingletonMonoBehaviour<OriginalGameData>.instance.LoadEnemyData();
+                    SingletonMonoBehaviour<OriginalGameData>.Instance.LoadEnemyData();
                     break;
 
                 //* EncountDataList

@@ -14,8 +14,13 @@ namespace UnityEngine
 
 		public string name
 		{
-			get { return m_name; }
-			set { m_name = value ?? ""; }
+			// A component's name is its game object's name, as in Unity.
+			get { return (this is Component c && c.m_gameObject != null) ? c.m_gameObject.name : m_name; }
+			set
+			{
+				if (this is Component c && c.m_gameObject != null) c.m_gameObject.name = value;
+				else m_name = value ?? "";
+			}
 		}
 
 		public int GetInstanceID() { return id; }

@@ -1,4 +1,4 @@
-// Stand-in of the maker's Java news pop-up priritec.melretor.news_lib.priritecAdvPop: prints shown/hidden.
+// Stand-in of the maker's Java news pop-up priritec.melretor.news_lib.priritecAdvPop: prints shown/hidden/released.
 using UnityEngine;
 
 namespace priritec.melretor.news_lib
@@ -17,6 +17,11 @@ namespace priritec.melretor.news_lib
 		public void adv_view_off()
 		{
 			Engine.Print("news hidden");
+		}
+
+		public void freeAdvView()
+		{
+			Engine.Print("news released");
 		}
 	}
 }

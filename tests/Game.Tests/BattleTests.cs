@@ -1,0 +1,390 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The battle jobs, played through BattleScene as the player joins it. Until the field's
+/// encounter area is in, a battle is entered as the field hands one over: boot to the title, set the
+/// encounter table and the held values as FieldScene.SetEncount / ChangeScene do, and load
+/// Scenes/BattleScene through SceneChangeManager.</summary>
+public class BattleTests
+{
+	const string CMD = "BattleUI/Canvas_Battle_Command/";
+	const string PLAYERS = "BattleUI/CanvasBattlePlayer_Front/";
+	const string SKILLS = "BattleUI/Canvas_Battle_Skill/Base/Image/List/ScrollView/Content/";
+	const string ITEMS = "BattleUI/Canvas_List_Item/";
+	const string LOSE = "BattleUI/Canvas_Battle_GameOver_Button/";
+	const string HERO = "BattleUI/Canvas_HeroPoint/Window/";
+
+	static OriginalGameData Dt => SingletonMonoBehaviour<OriginalGameData>.Instance;
+	static BattleScene Scene => SingletonMonoBehaviour<SceneManager>.Instance.GetScene<BattleScene>(UserScene.eSceneKind.Battle);
+
+	/// <summary>The encounter tables of ENCOUNT_TABLE_DATA: 0 slime + bat, 1 the boss wolf.</summary>
+	static EncountTable.TableData Table(int id)
+	{
+		var t = new EncountTable.TableData { Scale = 100, SeID = 4, BgmID = 2, FileName = "ev_battle" };
+		if (id == 0)
+		{
+			t.EvName = "BATTLE_00";
+			t.StealItemID_0 = 0; t.StealItemCount_0 = 1; t.StealItemRate_0 = 30; t.StealItemID_1 = -1;
+			t.EnemyID.AddRange(new[] { 0, 1 });
+			Slots(t, (1, 0, 0), (4, 1, 0), (1, 0, 0), (2, 0, 0), (0, 0, 0));
+		}
+		else
+		{
+			t.EvName = "BATTLE_01"; t.IsBoss = true; t.BackGroundID = 1;
+			t.StealItemID_0 = -1; t.StealItemID_1 = -1;
+			t.EnemyID.Add(2);
+			Slots(t, (1, 0, 0), (3, 1, 2), (1, 0, 0), (6, 1, 2), (0, 0, 0));
+		}
+		return t;
+	}
+
+	static void Slots(EncountTable.TableData t, params (int action, int skill, int user)[] slots)
+	{
+		foreach (var s in slots) { t.EnemyAction.Add(s.action); t.EnemySkillID.Add(s.skill); t.EnemySkillUse.Add(s.user); }
+	}
+
+	/// <summary>Boots to the title with a new game's data, hands the battle over as the field does and
+	/// waits until the command buttons take input.</summary>
+	static BattleScene Enter(int table = 0, int[] party = null, System.Action<OriginalGameData> setup = null)
+	{
+		Run.Start();
+		Run.Commands("wait 10");
+		OriginalGameData dt = Dt;
+		dt.SaveDataInitOriginal();
+		party = party ?? new[] { 0, 1, -1, -1 };
+		for (int i = 0; i < 4; i++) dt.dataParty[i] = (short)party[i];
+		setup?.Invoke(dt);
+
+		// CharacterManager.StartEncount: SetTableData; EncountTable.LoadImage on the encounter map;
+		// FieldScene.IsCheckSceneChange (kind 0) and ChangeScene
+		dt.SetTableData(Table(table));
+		OriginalTexture.Instance.LoadResourceImageData((int)OriginalTexture.eResourceImageState.Battle);
+		SceneChangeDataHold.Instance.SaveFieldBgm = SingletonMonoBehaviour<AudioManager>.Instance.NowBgmName;
+		for (int i = 0; i < 4; i++) OriginalTexture.Instance.PartySprite[i] = party[i] < 0 ? null : new Sprite();
+		dt.SetBattlePartyLength();
+		LoadingManager lmgr = LoadingManager.Instance;
+		lmgr.InitAction(false, false);
+		lmgr.SetAction(LoadBattle, 1);
+		lmgr.LoadStart();
+		Run.Commands("wait 4");
+		Assert.True(Run.Active(CMD + "Group1/AttackButton"));
+		return Scene;
+	}
+
+	static IEnumerator<float> LoadBattle()
+	{
+		SceneChangeManager.Instance.IsNowSceneChange = true;
+		IEnumerator<float> scene = SceneChangeManager.Instance.ChangeSceneAsync_2(eSceneName.BattleScene);
+		while (scene.MoveNext()) yield return scene.Current;
+		LoadingManager.Instance.NowProcCount++;
+		while (Scene == null) yield return -1f;
+		EffectManager.Instance.PauseOn(1);
+		EffectManager.Instance.TrakingPauseOn(1);
+		AudioManager.Instance.LoadBgm(eBgmNameExtension.GetName((AUDIO.eBgmName)Dt.TableBGM));
+		SceneChangeManager.Instance.IsNowSceneChange = false;
+	}
+
+	/// <summary>Runs frames until the condition holds (at most _max seconds of play).</summary>
+	static void Until(System.Func<bool> done, float max = 10f)
+	{
+		for (float t = 0f; t < max && !done(); t += 0.1f) Run.Commands("wait 0.1");
+		Assert.True(done());
+	}
+
+	/// <summary>Attacks at each command input until the result window is up.</summary>
+	static void AttackUntilWon(BattleScene s)
+	{
+		System.Func<bool> won = () => TurnState(s) == 16 || TurnState(s) == 17;
+		for (int i = 0; i < 10 && !won(); i++)
+		{
+			Until(() => won() || TurnState(s) == 5 && Engine.FindPath(CMD + "Group1/AttackButton").GetComponent<Button>().interactable, 20f);
+			if (!won()) Run.Commands("click " + CMD + "Group1/AttackButton", "wait 0.5");
+		}
+		Until(() => TurnState(s) == 17, 10f);
+	}
+
+	static int TurnState(BattleScene s) => Ex<int[]>(s, "exData")[0];
+
+	static T Ex<T>(object o, string field)
+	{
+		System.Type t = o.GetType();
+		while (t.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance) == null) t = t.BaseType;
+		return (T)t.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance).GetValue(o);
+	}
+
+	// ---- 1. Start --------------------------------------------------------------------------------
+
+	[Fact]
+	public void StartShowsTheTablesEnemiesWithTheirHpAndThePartysGaugeAndCommands()
+	{
+		BattleScene s = Enter();
+		Assert.Equal(5, TurnState(s));
+		Assert.True(Run.Active("BattleUI/Canvas_Battle_EnemyParent/EnemyImage/Canvas_Battle_Enemy/0"));
+		Assert.True(Run.Active("BattleUI/Canvas_Battle_EnemyParent/EnemyImage/Canvas_Battle_Enemy/1"));
+		Assert.Equal(40 + 30, Dt.btAB[1][0]);
+		Assert.Equal(Dt.GetPartyMaxHP(), Dt.btAB[0][0]);
+		Assert.True(Run.Active("BattleUI/Canvas_Battle_PlayerState/Group1/BarBack/BarRect/BarFront"));
+		Assert.True(Run.Active(PLAYERS + "Player1") && Run.Active(PLAYERS + "Player2") && !Run.Active(PLAYERS + "Player3"));
+		Assert.True(Engine.FindPath(CMD + "Group1/AttackButton").GetComponent<Button>().interactable);
+	}
+
+	// ---- 2. Attack and Guard ---------------------------------------------------------------------
+
+	[Fact]
+	public void AttackShowsDamageNumbersAndLowersTheEnemysHp()
+	{
+		BattleScene s = Enter();
+		int hp = Dt.btAB[1][0];
+		Run.Commands("click " + CMD + "Group1/AttackButton", "wait 0.7");
+		var numbers = Engine.FindPath("BattleUI/Canvas_Battle_Damage/View").GetComponent<BattleNumberCreator>();
+		Assert.Contains(numbers.ViewList, v => v.IsView);
+		Run.Commands("wait 1.5");
+		Assert.True(Dt.btAB[1][0] < hp);
+		Assert.Equal(1, Dt.btCount[0][OriginalGameData.BT_COUNT_AT]);
+	}
+
+	[Fact]
+	public void GuardDoublesTheDefenceAgainstTheNextEnemyAction()
+	{
+		BattleScene s = Enter();
+		int df = Dt.GetCalcDefense(0);
+		Run.Commands("click " + CMD + "Group1/GuardButton", "wait 0.5");
+		Assert.Equal(1, Dt.btGU[0][0]);
+		Assert.Equal(df * 2, Dt.GetCalcDefense(0));
+	}
+
+	// ---- 3. Skill and Item -----------------------------------------------------------------------
+
+	[Fact]
+	public void ASkillFromTheSecondSlotHealsAndStartsThatSlotsCoolDown()
+	{
+		// Lina (character 1) stands in slot 0, Allen (0) in slot 1: the cool-down goes to slot 0.
+		BattleScene s = Enter(0, new[] { 1, 0, -1, -1 }, dt => dt.dataUser[3] = 40);
+		Run.Commands("click " + PLAYERS + "Player1", "wait 0.5");
+		Assert.True(Run.Active(SKILLS + "Row0"));
+		Run.Commands("click " + SKILLS + "Row0", "wait 0.1", "click " + SKILLS + "Row0", "wait 2");
+		int slot = Dt.GetBattleSkillDataID(0, 0, 2);
+		Assert.Equal(2, Dt.btSK_PL[0, slot, OriginalGameData.BT_SK_CT]);
+		Assert.True(Dt.btAB[0][0] > 40);
+	}
+
+	[Fact]
+	public void AnItemRunsItsSkillAndLowersItsCount()
+	{
+		BattleScene s = Enter(0, null, dt => { dt.dataUser[3] = 40; dt.AddItem(0, 2); });
+		Run.Commands("click " + CMD + "Group2/ItemButton", "wait 0.5");
+		Assert.True(Run.Active(ITEMS + "ScrollView/Content/Row0"));
+		Run.Commands("click " + ITEMS + "ScrollView/Content/Row0", "wait 0.1", "click " + ITEMS + "ScrollView/Content/Row0", "wait 0.1",
+			"click " + ITEMS + "Button/Yes", "wait 2");
+		Assert.Equal(1, Dt.GetItem(0));
+		Assert.True(Dt.btAB[0][0] > 40);
+	}
+
+	// ---- 4. Enemy turn ---------------------------------------------------------------------------
+
+	[Fact]
+	public void TheEnemyActsAfterThePartyByItsActionSlots()
+	{
+		BattleScene s = Enter();
+		int hp = Dt.btAB[0][0];
+		Run.Commands("click " + CMD + "Group1/GuardButton");
+		Until(() => TurnState(s) == 5);
+		Assert.Equal(1, Ex<int[]>(s, "exData")[34]);	// I_EN_AC_COUNT: the next slot
+		Assert.Equal(1, Dt.btCount[1][OriginalGameData.BT_COUNT_AT]);	// slot 0 is an attack
+		Assert.True(Dt.btAB[0][0] < hp);
+	}
+
+	[Fact]
+	public void APoisonedPartyTakesItsDamageAtTheEndOfItsTurn()
+	{
+		BattleScene s = Enter();
+		Dt.btST[0][0] = 3;	// poison
+		int hp = Dt.btAB[0][0];
+		Run.Commands("click " + CMD + "Group1/GuardButton");
+		Until(() => TurnState(s) == 9 || TurnState(s) == 10);
+		Assert.Equal(hp - (int)(Dt.btAB[0][1] * 0.05f), Dt.btAB[0][0]);
+	}
+
+	// ---- 5. Escape -------------------------------------------------------------------------------
+
+	[Fact]
+	public void EscapeAsksThenSucceedsOrFailsByItsChance()
+	{
+		BattleScene s = Enter();
+		Run.Commands("click " + CMD + "Group2/EscapeButton", "wait 0.5");
+		Assert.Equal("要回避这场战斗吗？", Engine.FindPath("BattleUI/Canvas_Battle_EscapeWindow/Image/Text").GetComponent<Text>().text);
+		Run.Commands("click BattleUI/Canvas_Battle_EscapeButton/ButtonSpace/Yes", "wait 0.5");
+		string said = Engine.FindPath("BattleUI/Canvas_Battle_EscapeWindow/Image/Text").GetComponent<Text>().text;
+		Assert.Contains(said, new[] { "战术性撤退成功！", "运气不好，没溜掉……" });
+		Assert.Equal(said == "战术性撤退成功！" ? 21 : 22, TurnState(s));
+	}
+
+	[Fact]
+	public void EscapeIsRefusedInABossBattle()
+	{
+		BattleScene s = Enter(1);
+		Run.Commands("click " + CMD + "Group2/EscapeButton", "wait 0.5");
+		Assert.Equal(5, TurnState(s));
+		Assert.False(Run.Active("BattleUI/Canvas_Battle_EscapeWindow"));
+	}
+
+	// ---- 7. Win ----------------------------------------------------------------------------------
+
+	[Fact]
+	public void WinShowsTheResultsAndATapReturnsToTheFieldWithThePartysHp()
+	{
+		BattleScene s = Enter();
+		int gold = Dt.UserGold;
+		AttackUntilWon(s);
+		Run.Commands("wait 4");
+		Assert.True(Run.Active("BattleUI/Canvas_Battle_Result/Window"));
+		Assert.Equal(gold + 5 + 4, Dt.UserGold);
+		Assert.Equal(2, Dt.GetLevel(0));			// 6 + 5 EXP: 10 to level 2, 1 over
+		Assert.Equal(1, Dt.dataChara[0][1]);
+		int hp = Dt.btAB[0][0];
+		Assert.True(hp < Dt.btAB[0][1]);
+		Run.Commands("tap", "wait 2");
+		Assert.NotNull(SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>(UserScene.eSceneKind.Field));
+		Assert.Equal(hp, Dt.dataUser[3]);
+	}
+
+	// ---- 8. Lose ---------------------------------------------------------------------------------
+
+	static BattleScene Lose(System.Action<OriginalGameData> setup = null)
+	{
+		BattleScene s = Enter(1, null, dt => { dt.dataUser[3] = 1; setup?.Invoke(dt); });
+		Run.Commands("click " + CMD + "Group1/GuardButton");
+		Until(() => TurnState(s) == 19 && Run.Active(LOSE + "Retry"));
+		return s;
+	}
+
+	[Fact]
+	public void LoseOffersReviveForStarPointsAndRefusesItWithoutThem()
+	{
+		BattleScene s = Lose();
+		Run.Commands("click " + LOSE + "Revival", "wait 0.5");
+		Assert.False(Engine.FindPath(HERO + "Yes").GetComponent<Button>().interactable);
+		Run.Commands("wait 3", "click " + HERO + "No", "wait 0.5");
+		Dt.HeroPoint = 2;
+		Run.Commands("click " + LOSE + "Revival", "wait 3.5", "click " + HERO + "Yes", "wait 0.5");
+		Assert.Equal(1, Dt.HeroPoint);
+		Assert.Equal(Dt.btAB[0][1], Dt.btAB[0][0]);
+		Until(() => TurnState(s) == 5);
+	}
+
+	[Fact]
+	public void RetryReloadsTheBattleWithTheItemsFromBeforeIt()
+	{
+		BattleScene s = Lose(dt => dt.AddItem(0, 3));
+		Dt.SetItem(0, 0);
+		Run.Commands("click " + LOSE + "Retry", "wait 0.3", "click " + LOSE + "Check/Window/Yes", "wait 4");
+		Assert.NotSame(s, Scene);
+		Assert.Equal(3, Dt.GetItem(0));
+		Assert.Equal(0, TurnState(Scene) == 5 ? 0 : TurnState(Scene));
+	}
+
+	[Fact]
+	public void BackToTitleLoadsTheTitle()
+	{
+		Lose();
+		Run.Commands("click " + LOSE + "Back", "wait 0.3", "click " + LOSE + "Check/Window/Yes", "wait 4");
+		Assert.NotNull(SingletonMonoBehaviour<SceneManager>.Instance.GetScene<TitleScene>(UserScene.eSceneKind.Title));
+	}
+
+	// ---- 6. Auto ---------------------------------------------------------------------------------
+
+	[Fact]
+	public void AutoAttacksEachTurnUntilStopped()
+	{
+		BattleScene s = Enter(1);
+		Run.Commands("click " + CMD + "AutoButton");
+		Until(() => Dt.btCount[0][OriginalGameData.BT_COUNT_AT] >= 2, 20f);
+		Assert.Equal("解除", Engine.FindPath(CMD + "AutoButton/Text").GetComponent<Text>().text);
+		Run.Commands("click " + CMD + "AutoButton");
+		Until(() => TurnState(s) == 5);
+		int attacks = Dt.btCount[0][OriginalGameData.BT_COUNT_AT];
+		Run.Commands("wait 3");
+		Assert.Equal(attacks, Dt.btCount[0][OriginalGameData.BT_COUNT_AT]);
+	}
+
+	// ---- 9. ★ in battle --------------------------------------------------------------------------
+
+	[Fact]
+	public void StarPointsBuyTheNextCriticalThroughTheConfirmDialog()
+	{
+		BattleScene s = Enter(1, null, dt => dt.HeroPoint = 1);
+		Run.Commands("click " + CMD + "Group4/Hero", "wait 3.5", "click " + HERO + "Yes", "wait 0.5");
+		Assert.Equal(0, Dt.HeroPoint);
+		Assert.True(Dt.HRP_NextCritical);
+		Assert.False(Engine.FindPath(CMD + "Group4/Hero").GetComponent<Button>().interactable);
+	}
+
+	[Fact]
+	public void TheSecondHelpingOfExpAndGoldTakesAStarPoint()
+	{
+		BattleScene s = Enter(0, null, dt => dt.HeroPoint = 1);
+		AttackUntilWon(s);
+		Run.Commands("wait 4");
+		int gold = Dt.UserGold;
+		Run.Commands("click BattleUI/Canvas_Battle_Result/Window/Hero", "wait 3.5", "click " + HERO + "Yes", "wait 4");
+		Assert.Equal(0, Dt.HeroPoint);
+		Assert.Equal(gold + 9, Dt.UserGold);
+	}
+
+	// ---- rules -----------------------------------------------------------------------------------
+
+	[Fact]
+	public void DamageIsAttackTimesAttackOverDefencePlusOneWithinTenPercent()
+	{
+		Enter();
+		OriginalGameData dt = Dt;
+		dt.btAB[0][2] = 40; dt.btAB[1][3] = 20;		// AT, DF
+		dt.btAB[0][5] = 0; dt.btAB[1][6] = 0;		// no combo, no avoid
+		dt.btAB[0][4] = 0; dt.btAB[1][1] = dt.btAB[1][0];	// no critical (full enemy HP)
+		bool combo = false;
+		int damage = dt.GetCalcAttackDamage(0, 0, ref combo);
+		Assert.InRange(damage, (int)(81 * 0.9f), (int)(81 * 1.1f));
+		dt.btAB[0][4] = 100;						// always critical: AT x1.5
+		damage = dt.GetCalcAttackDamage(0, 0, ref combo);
+		Assert.InRange(damage, (int)((60f * 60f / 20f + 1) * 0.9f), (int)((60f * 60f / 20f + 1) * 1.1f));
+		Assert.Equal(1, dt.btCount[0][OriginalGameData.BT_COUNT_NOW_CR]);
+	}
+
+	[Fact]
+	public void EscapeSucceedsFourTimesInFive()
+	{
+		BattleScene s = Enter();
+		var check = typeof(BattleScene).GetMethod("IsCheckEscape", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+		int ok = 0;
+		for (int i = 0; i < 1000; i++) if ((bool)check.Invoke(s, null)) ok++;
+		Assert.InRange(ok, 760, 840);
+	}
+
+	[Fact]
+	public void ResultExpRaisesTheLevelAndCarriesTheRest()
+	{
+		BattleScene s = Enter(1, null, dt => { dt.dataUser[3] = 150; });
+		Dt.btAB[1][0] = 1;
+		Run.Commands("click " + CMD + "Group1/AttackButton");
+		Until(() => TurnState(s) == 17, 20f);
+		Run.Commands("wait 4");
+		// 40 EXP from level 1: 10 to level 2, 25 to level 3, 5 over
+		Assert.Equal(3, Dt.GetLevel(0));
+		Assert.Equal(5, Dt.dataChara[0][1]);
+	}
+
+	[Fact]
+	public void TheStarCheckAllowsYesOnlyWhenThePointsCoverTheCost()
+	{
+		Enter(1, null, dt => dt.HeroPoint = 0);
+		Run.Commands("click " + CMD + "Group4/Hero", "wait 0.2");
+		Assert.False(Engine.FindPath(HERO + "Yes").GetComponent<Button>().interactable);
+		Run.Commands("wait 3.5", "click " + HERO + "No", "wait 0.3");
+		Assert.False(Dt.HRP_NextCritical);
+		Dt.HeroPoint = 1;
+		Run.Commands("click " + CMD + "Group4/Hero", "wait 0.2");
+		Assert.True(Engine.FindPath(HERO + "Yes").GetComponent<Button>().interactable);
+	}
+}
