@@ -27,6 +27,8 @@ public static partial class Scenes
 
 		// 主人公と、キャラクターの親
 		GameObject player = Character( Node( root, "Player" ) );
+		// 移動スクリプト（インスペクタのメニューで付けておくもの）
+		player.AddComponent<BaseCharacterMove>();
 		player.AddComponent<MainPlayerController>();
 		Engine.Set( field, "mainPlayer", player.transform );
 		string[,] parents = { { "subPlayerParent", "SubPlayers" }, { "npcParent", "NPCs" }, { "eventerParent", "Eventers" }, { "encParent", "Encounts" }, { "guideParent", "Guides" } };
@@ -37,7 +39,9 @@ public static partial class Scenes
 		// プレハブ
 		GameObject prefabs = new GameObject( "FieldPrefabs" );
 		prefabs.SetActive( false );
-		Character( Node( prefabs, "SubPlayer" ) ).AddComponent<SubPlayerController>();
+		GameObject sub = Character( Node( prefabs, "SubPlayer" ) );
+		sub.AddComponent<BaseCharacterMove>();
+		sub.AddComponent<SubPlayerController>();
 		Engine.Set( field, "subPlayerPrefab", prefabs.transform.Find( "SubPlayer" ).gameObject );
 		GameObject npc = Character( Node( prefabs, "NPC" ) );
 		npc.AddComponent<NonPlayerController>();
@@ -71,6 +75,7 @@ public static partial class Scenes
 		move.TrakingSetting.TargetObject = player.transform;
 
 		FieldUI( field );
+		FieldCapture();
 	}
 
 	/* フィールドの UI（キャンバスの名前は UserUI.eUIKind）
@@ -141,6 +146,12 @@ public static partial class Scenes
 		YesNo( review, "Window/ButtonSpace" );
 		YesNo( review, "CheckWindow/ButtonSpace" );
 		review.SetActive( false );
+
+		// エンカウントの光と暗転：画面幅 1334 の帯（高さは FieldScene が画面の縦横比から決める）
+		Image encount = Child( ui, "Canvas_Encount/Effect" ).AddComponent<Image>();
+		( (RectTransform)encount.transform ).sizeDelta = new Vector2( 1334f, 750f );
+		encount.gameObject.SetActive( false );
+		Engine.Set( _field, "EncEffectImage", encount );
 
 		Child( ui, eUIKind.Canvas_WorldSpace.ToString() + "/GetItem" ).AddComponent<WorldSpaceUI>();
 		Child( ui, eUIKind.Canvas_List_Item.ToString() ).SetActive( false );

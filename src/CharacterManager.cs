@@ -593,6 +593,8 @@ public class CharacterManager : SingletonMonoBehaviour<CharacterManager>
 			return false;
 		}
 		SingletonMonoBehaviour<OriginalGameData>.Instance.SetTableData( data );
+		// 戦闘の絵は戦闘シーンの Start が使うので、シーンを変える前に読む（戦闘の後は解放されている）
+		table.LoadImage();
 		field.SetEncount( true, _isEvent );
 		return true;
 	}

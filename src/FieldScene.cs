@@ -1263,6 +1263,9 @@ public class FieldScene : BaseScene
 	{
 		SceneChangeDataHold sch = SceneChangeDataHold.Instance;
 		CharacterManager cm = CharacterManager.Instance;
+		// The map and tile set held when the field was left go back on the new scene's map first:
+		// the camera, walk data and minimap below are built from it.
+		MapData.ChangeMapData(sch.MapPrevData, sch.TileSetPrevData);
 		// The held main player copy from before the scene change is the source of position and
 		// animation state. The scene's own MainPlayer is then moved onto it.
 		Transform child = sch.GetChild(MainPlayer);

@@ -23,6 +23,8 @@ TALK_UI_ON, TALK_UI_OFF, SEL_SET, SEL_WAIT = 520, 521, 800, 801    # 520: b show
 DIR_U, DIR_D, DIR_R, DIR_L = 0, 1, 2, 3
 RECT_CHAR, RECT_SELF, RECT_PLAYER, RECT_FRONT = 1, 2, 3, 4
 TA_SE, A_GOLD = 0, 29
+A_HP, SET_MAX_RATE = 9, 2                        # 6000: party HP set to a % of the max
+CONSUME_AC_KIND_REC = 2                          # 6026: the ★ dialog's action text (full heal)
 
 # ---- maps: '#' wall, '.' floor (collision 1 blocks, 0 passes) ------------------------------------
 # map 2 (village, 20 x 12): start (4,6); field item (4,5); gate (4,4) in the wall row; exit (4,2)
@@ -131,19 +133,26 @@ def shopkeeper():
 
 
 def sage():
-    """Script results: a result window with items, a member joins / leaves, night, game clear."""
+    """Script results: a result window with items, a member joins / leaves, night, game clear; a full heal
+    for one ★ (6026 asks, 6027 waits for the answer: yes jumps to label 6, no or too few ★ to label 7)."""
     s = Script().cmd(TALK_UI_ON, b(True))
     talk(s, '贤者', '你想要什么？')
-    choose(s, ['礼物', '同伴加入', '同伴离开', '夜晚', '结局'])
+    choose(s, ['礼物', '同伴加入', '同伴离开', '夜晚', '结局', '★治疗'])
     s.label(0).cmd(TALK_UI_OFF).cmd(6031, W(0), W(0), H(1), H(0), H(2)).cmd(6032).cmd(EV_END)
     s.label(1).cmd(6015, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
     s.label(2).cmd(6016, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
     s.label(3).cmd(6046, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
-    return s.label(4).cmd(TALK_UI_OFF).cmd(6033).cmd(EV_END)
+    s.label(4).cmd(TALK_UI_OFF).cmd(6033).cmd(EV_END)
+    s.label(5).cmd(6026, H(CONSUME_AC_KIND_REC), H(1)).cmd(6027).cmd(EV_JUMP_SELECT, B(2), B(6), B(7))
+    s.label(6).cmd(6000, H(TA_SE), H(A_HP), H(0), H(SET_MAX_RATE), H(100), H(0))
+    talk(s, '贤者', '星光治好了你们的伤。').cmd(TALK_UI_OFF).cmd(EV_END)
+    s.label(7)
+    return talk(s, '贤者', '那就下次吧。').cmd(TALK_UI_OFF).cmd(EV_END)
 
 
 def exit_to(map_, x, y, d):
-    return Script().cmd(6013, H(map_), H(x), H(y), H(d)).cmd(EV_END)
+    """An interstitial ad (6048: not for premium), waited out (6049), then the map change."""
+    return Script().cmd(6048).cmd(6049).cmd(6013, H(map_), H(x), H(y), H(d)).cmd(EV_END)
 
 
 def table(code, body):

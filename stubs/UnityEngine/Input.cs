@@ -1,5 +1,5 @@
-// Stand-in of the Unity engine's Input: keys, mouse buttons and one touch at the screen centre, set by the typed
-// commands `tap` and `key` (Engine.Command) and updated at the start of each frame.
+// Stand-in of the Unity engine's Input: keys, mouse buttons and one touch at the screen centre (moved off it by
+// `drag`), set by the typed commands `tap`, `key` and `drag` (Engine.Command) and updated at the start of each frame.
 using System;
 using System.Collections.Generic;
 
@@ -47,8 +47,11 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition
 		{
-			get { return new Vector3(Screen.width / 2f, Screen.height / 2f, 0f); }
+			get { return new Vector3(Screen.width / 2f + PointerOffset.x, Screen.height / 2f + PointerOffset.y, 0f); }
 		}
+
+		/// <summary>How far the pointer (touch and mouse) is from the screen centre; moved by `drag`.</summary>
+		internal static Vector2 PointerOffset;
 
 		public static int touchCount { get { return touchPhase == null ? 0 : 1; } }
 
@@ -95,6 +98,7 @@ namespace UnityEngine
 			keyQueue.Clear();
 			touchQueue.Clear();
 			touchPhase = null;
+			PointerOffset = Vector2.zero;
 		}
 	}
 

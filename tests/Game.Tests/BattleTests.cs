@@ -1,12 +1,77 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The battle jobs, played through BattleScene as the player joins it. Until the field's
-/// encounter area is in, a battle is entered as the field hands one over: boot to the title, set the
-/// encounter table and the held values as FieldScene.SetEncount / ChangeScene do, and load
-/// Scenes/BattleScene through SceneChangeManager.</summary>
+/// <summary>A new game played from the title into the field, as the battle and menu tests enter
+/// their scenes. The start map (map 2): the party starts on (4,6); the chest (the gate's key) is on
+/// (5,6), the field item on (4,5), the gate on (4,4), the exit to map 3 on (4,2). Map 3, the forest,
+/// is one encounter area (ENCOUNT_LIST_DATA: table 0, middle rate) with the encounter tables loaded.</summary>
+static class FieldRun
+{
+	public static OriginalGameData Dt => SingletonMonoBehaviour<OriginalGameData>.Instance;
+	public static FieldScene Field => SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>(UserScene.eSceneKind.Field);
+
+	/// <summary>New Game on the title up to the field with the start event's message read; _keys takes
+	/// a keyboard as the hard-key device (as the menu's key setting does) so the arrow keys walk.</summary>
+	public static string NewGame(string name = "Hero", bool keys = true)
+	{
+		string saves = Run.Start();
+		Run.Commands("wait 10", "tap", "wait 1",
+			"click TitleUI/CanvasTitle/ButtonSpace/NewGame", "wait 0.5",
+			"click TitleUI/Canvas_Eula/Window/EulaCheck", "wait 0.5",
+			"click TitleUI/Canvas_Eula/Window/ButtonSpace/Yes", "wait 0.5",
+			"type TitleUI/CanvasTitle_NameInput/Window/NameField " + name, "wait 0.2",
+			"click TitleUI/CanvasTitle_NameInput/Window/ButtonSpace/Confirm", "wait 0.5",
+			"click TitleUI/CanvasTitle_NameInput/Check/Window/ButtonSpace/Yes", "wait 0.5",
+			"click TitleUI/Canvas_Capture/PermissionCheck/Window/ButtonSpace/Yes", "wait 2",
+			"tap");
+		Until(MenuButtonOn);
+		HardKeyManager.Instance.IsProc = keys;
+		return saves;
+	}
+
+	public static void Walk(params string[] keys)
+	{
+		foreach (string k in keys) Run.Commands("key " + k, "wait 0.4");
+	}
+
+	/// <summary>From the start: the chest's key, the gate, the exit; waits until the forest takes input.</summary>
+	public static void ToForest()
+	{
+		Walk("RightArrow");
+		Run.Commands("key Return", "wait 0.5");
+		Walk("LeftArrow", "UpArrow", "UpArrow");
+		Run.Commands("key Return", "wait 0.5");
+		Walk("UpArrow", "UpArrow", "UpArrow");
+		Until(() => Dt.UserMapID == 3 && MenuButtonOn());
+	}
+
+	/// <summary>The field takes input: the scene change is over, no fade, load wait or event holds it and
+	/// its menu button is on.</summary>
+	public static bool MenuButtonOn()
+	{
+		Transform menu = Engine.FindPath("FieldUI/Canvas_Field/ItemMenu");
+		return Field != null && !SingletonMonoBehaviour<SceneChangeManager>.Instance.IsNowSceneChange
+			&& !Field.IsCheckCanselProc() && menu != null && menu.GetComponent<Button>().IsInteractable();
+	}
+
+	public static (int x, int y) Tile(Transform t) => ((int)(t.position.x / 0.24f), (int)(-t.position.y / 0.24f));
+
+	/// <summary>Runs frames until the condition holds (at most _max seconds of play).</summary>
+	public static void Until(System.Func<bool> done, float max = 10f)
+	{
+		for (float t = 0f; t < max && !done(); t += 0.1f) Run.Commands("wait 0.1");
+		Assert.True(done());
+	}
+}
+
+/// <summary>The battle jobs, played through BattleScene as the player joins it: a new game, the walk
+/// to the forest, then the battle the forest's encounter tables hold (ENCOUNT_TABLE_DATA: 0 slime +
+/// bat, 1 the boss wolf), started as a script's encounter code (5015) starts one:
+/// CharacterManager.OnEncount. One test walks in until the forest's own encounter.</summary>
 public class BattleTests
 {
 	const string CMD = "BattleUI/Canvas_Battle_Command/";
@@ -16,82 +81,31 @@ public class BattleTests
 	const string LOSE = "BattleUI/Canvas_Battle_GameOver_Button/";
 	const string HERO = "BattleUI/Canvas_HeroPoint/Window/";
 
-	static OriginalGameData Dt => SingletonMonoBehaviour<OriginalGameData>.Instance;
+	static OriginalGameData Dt => FieldRun.Dt;
 	static BattleScene Scene => SingletonMonoBehaviour<SceneManager>.Instance.GetScene<BattleScene>(UserScene.eSceneKind.Battle);
 
-	/// <summary>The encounter tables of ENCOUNT_TABLE_DATA: 0 slime + bat, 1 the boss wolf.</summary>
-	static EncountTable.TableData Table(int id)
-	{
-		var t = new EncountTable.TableData { Scale = 100, SeID = 4, BgmID = 2, FileName = "ev_battle" };
-		if (id == 0)
-		{
-			t.EvName = "BATTLE_00";
-			t.StealItemID_0 = 0; t.StealItemCount_0 = 1; t.StealItemRate_0 = 30; t.StealItemID_1 = -1;
-			t.EnemyID.AddRange(new[] { 0, 1 });
-			Slots(t, (1, 0, 0), (4, 1, 0), (1, 0, 0), (2, 0, 0), (0, 0, 0));
-		}
-		else
-		{
-			t.EvName = "BATTLE_01"; t.IsBoss = true; t.BackGroundID = 1;
-			t.StealItemID_0 = -1; t.StealItemID_1 = -1;
-			t.EnemyID.Add(2);
-			Slots(t, (1, 0, 0), (3, 1, 2), (1, 0, 0), (6, 1, 2), (0, 0, 0));
-		}
-		return t;
-	}
-
-	static void Slots(EncountTable.TableData t, params (int action, int skill, int user)[] slots)
-	{
-		foreach (var s in slots) { t.EnemyAction.Add(s.action); t.EnemySkillID.Add(s.skill); t.EnemySkillUse.Add(s.user); }
-	}
-
-	/// <summary>Boots to the title with a new game's data, hands the battle over as the field does and
-	/// waits until the command buttons take input.</summary>
+	/// <summary>A new game into the forest; there the party and data are set as play would have left
+	/// them (_party, _setup), the encounter of table _table starts, and the wait lasts until the
+	/// command buttons take input.</summary>
 	static BattleScene Enter(int table = 0, int[] party = null, System.Action<OriginalGameData> setup = null)
 	{
-		Run.Start();
-		Run.Commands("wait 10");
-		OriginalGameData dt = Dt;
-		dt.SaveDataInitOriginal();
-		party = party ?? new[] { 0, 1, -1, -1 };
-		for (int i = 0; i < 4; i++) dt.dataParty[i] = (short)party[i];
-		setup?.Invoke(dt);
-
-		// CharacterManager.StartEncount: SetTableData; EncountTable.LoadImage on the encounter map;
-		// FieldScene.IsCheckSceneChange (kind 0) and ChangeScene
-		dt.SetTableData(Table(table));
-		OriginalTexture.Instance.LoadResourceImageData((int)OriginalTexture.eResourceImageState.Battle);
-		SceneChangeDataHold.Instance.SaveFieldBgm = SingletonMonoBehaviour<AudioManager>.Instance.NowBgmName;
-		for (int i = 0; i < 4; i++) OriginalTexture.Instance.PartySprite[i] = party[i] < 0 ? null : new Sprite();
-		dt.SetBattlePartyLength();
-		LoadingManager lmgr = LoadingManager.Instance;
-		lmgr.InitAction(false, false);
-		lmgr.SetAction(LoadBattle, 1);
-		lmgr.LoadStart();
-		Run.Commands("wait 4");
-		Assert.True(Run.Active(CMD + "Group1/AttackButton"));
+		FieldRun.NewGame();
+		FieldRun.ToForest();
+		HardKeyManager.Instance.IsProc = false;	// the battle by touch (with keys on, the key cursor picks list rows)
+		if (party != null) for (int i = 0; i < 4; i++) Dt.dataParty[i] = (short)party[i];
+		setup?.Invoke(Dt);
+		CharacterManager.Instance.OnEncount(table);
+		Until(CommandsOn);
 		return Scene;
 	}
 
-	static IEnumerator<float> LoadBattle()
+	static bool CommandsOn()
 	{
-		SceneChangeManager.Instance.IsNowSceneChange = true;
-		IEnumerator<float> scene = SceneChangeManager.Instance.ChangeSceneAsync_2(eSceneName.BattleScene);
-		while (scene.MoveNext()) yield return scene.Current;
-		LoadingManager.Instance.NowProcCount++;
-		while (Scene == null) yield return -1f;
-		EffectManager.Instance.PauseOn(1);
-		EffectManager.Instance.TrakingPauseOn(1);
-		AudioManager.Instance.LoadBgm(eBgmNameExtension.GetName((AUDIO.eBgmName)Dt.TableBGM));
-		SceneChangeManager.Instance.IsNowSceneChange = false;
+		return Scene != null && TurnState(Scene) == 5 && Run.Active(CMD + "Group1/AttackButton")
+			&& Engine.FindPath(CMD + "Group1/AttackButton").GetComponent<Button>().interactable;
 	}
 
-	/// <summary>Runs frames until the condition holds (at most _max seconds of play).</summary>
-	static void Until(System.Func<bool> done, float max = 10f)
-	{
-		for (float t = 0f; t < max && !done(); t += 0.1f) Run.Commands("wait 0.1");
-		Assert.True(done());
-	}
+	static void Until(System.Func<bool> done, float max = 10f) => FieldRun.Until(done, max);
 
 	/// <summary>Attacks at each command input until the result window is up.</summary>
 	static void AttackUntilWon(BattleScene s)
@@ -174,11 +188,12 @@ public class BattleTests
 	public void AnItemRunsItsSkillAndLowersItsCount()
 	{
 		BattleScene s = Enter(0, null, dt => { dt.dataUser[3] = 40; dt.AddItem(0, 2); });
+		int potions = Dt.GetItem(0);
 		Run.Commands("click " + CMD + "Group2/ItemButton", "wait 0.5");
 		Assert.True(Run.Active(ITEMS + "ScrollView/Content/Row0"));
 		Run.Commands("click " + ITEMS + "ScrollView/Content/Row0", "wait 0.1", "click " + ITEMS + "ScrollView/Content/Row0", "wait 0.1",
 			"click " + ITEMS + "Button/Yes", "wait 2");
-		Assert.Equal(1, Dt.GetItem(0));
+		Assert.Equal(potions - 1, Dt.GetItem(0));
 		Assert.True(Dt.btAB[0][0] > 40);
 	}
 
@@ -233,9 +248,21 @@ public class BattleTests
 	// ---- 7. Win ----------------------------------------------------------------------------------
 
 	[Fact]
-	public void WinShowsTheResultsAndATapReturnsToTheFieldWithThePartysHp()
+	public void WalkingTheForestMeetsItsEncounterAndAWinReturnsToTheSameTileWithThePartysHpAndTheAutosave()
 	{
-		BattleScene s = Enter();
+		string saves = FieldRun.NewGame();
+		FieldRun.ToForest();
+		File.Delete(Path.Combine(saves, "SD_ORIGINAL_1_0"));
+		(int x, int y) tile = (0, 0);
+		for (int i = 0; i < 30 && !Run.Active("FieldUI/Canvas_Encount/Effect"); i++)
+		{
+			FieldRun.Walk(i % 2 == 0 ? "DownArrow" : "UpArrow");
+			tile = FieldRun.Tile(FieldRun.Field.MainPlayer);
+		}
+		Assert.True(Run.Active("FieldUI/Canvas_Encount/Effect"));	// the encounter flash
+		Until(CommandsOn);
+		BattleScene s = Scene;
+		Assert.Equal(new[] { 0, 1 }, Dt.TableEnemyID);				// table 0: slime and bat
 		int gold = Dt.UserGold;
 		AttackUntilWon(s);
 		Run.Commands("wait 4");
@@ -245,9 +272,34 @@ public class BattleTests
 		Assert.Equal(1, Dt.dataChara[0][1]);
 		int hp = Dt.btAB[0][0];
 		Assert.True(hp < Dt.btAB[0][1]);
-		Run.Commands("tap", "wait 2");
-		Assert.NotNull(SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>(UserScene.eSceneKind.Field));
+
+		Run.Commands("tap");
+		Until(FieldRun.MenuButtonOn);
+		Assert.Equal(3, Dt.UserMapID);
+		Assert.Equal(tile, FieldRun.Tile(FieldRun.Field.MainPlayer));
 		Assert.Equal(hp, Dt.dataUser[3]);
+		Assert.True(File.Exists(Path.Combine(saves, "SD_ORIGINAL_1_0")));	// timing 1, back from battle
+		FieldRun.Walk("RightArrow");
+		Assert.Equal((tile.x + 1, tile.y), FieldRun.Tile(FieldRun.Field.MainPlayer));
+	}
+
+	/// <summary>The battle frees its images when it ends; the next encounter on the same map loads them
+	/// again before the battle's Start reads them.</summary>
+	[Fact]
+	public void ASecondBattleOnTheSameMapShowsItsBackgroundAndEnemies()
+	{
+		BattleScene s = Enter();
+		Dt.btAB[1][0] = 1;
+		Run.Commands("click " + CMD + "Group1/AttackButton");
+		Until(() => TurnState(s) == 17, 20f);
+		Run.Commands("wait 4", "tap");
+		Until(FieldRun.MenuButtonOn);
+		int lines = Engine.Output.Count;
+		CharacterManager.Instance.OnEncount(0);
+		Until(CommandsOn);
+		Assert.NotSame(s, Scene);
+		Assert.DoesNotContain(Engine.Output.Skip(lines), l => l.StartsWith("exception"));
+		Assert.True(Run.Active("BattleUI/Canvas_Battle_EnemyParent/EnemyImage/Canvas_Battle_Enemy/1"));
 	}
 
 	// ---- 8. Lose ---------------------------------------------------------------------------------
@@ -278,19 +330,25 @@ public class BattleTests
 	public void RetryReloadsTheBattleWithTheItemsFromBeforeIt()
 	{
 		BattleScene s = Lose(dt => dt.AddItem(0, 3));
+		int potions = Dt.GetItem(0);
 		Dt.SetItem(0, 0);
 		Run.Commands("click " + LOSE + "Retry", "wait 0.3", "click " + LOSE + "Check/Window/Yes", "wait 4");
 		Assert.NotSame(s, Scene);
-		Assert.Equal(3, Dt.GetItem(0));
+		Assert.Equal(potions, Dt.GetItem(0));
 		Assert.Equal(0, TurnState(Scene) == 5 ? 0 : TurnState(Scene));
 	}
 
 	[Fact]
-	public void BackToTitleLoadsTheTitle()
+	public void BackToTitleLandsOnAWorkingTitleWhoseContinueReturnsToTheForest()
 	{
 		Lose();
 		Run.Commands("click " + LOSE + "Back", "wait 0.3", "click " + LOSE + "Check/Window/Yes", "wait 4");
-		Assert.NotNull(SingletonMonoBehaviour<SceneManager>.Instance.GetScene<TitleScene>(UserScene.eSceneKind.Title));
+		Assert.Equal(Scenes.TITLE, Engine.ActiveScene);
+		Run.Commands("tap", "wait 0.5");
+		Assert.True(Run.Active("TitleUI/CanvasTitle/ButtonSpace/Continue"));
+		Run.Commands("click TitleUI/CanvasTitle/ButtonSpace/Continue");
+		Until(FieldRun.MenuButtonOn);
+		Assert.Equal(3, Dt.UserMapID);
 	}
 
 	// ---- 6. Auto ---------------------------------------------------------------------------------

@@ -7,9 +7,10 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Opens the menu of a played game: boots to the title, sets up the game's data as a new game
-/// and some play would (name, party, gold, ★, items, play time, half HP) and loads Scenes/MenuScene
-/// the way the field's menu button does (FieldScene.IsCheckSceneChange / ChangeScene, kind 1).</summary>
+/// <summary>Opens the menu of a played game: a new game from the title to the field (the hero named
+/// 勇者), the game's data set as some play would have left it (莉娜 in the party in place of 格雷, who
+/// joins at the start; gold, ★, items, play time, half HP), then the field's menu button (Filed_Menu)
+/// pressed.</summary>
 static class MenuRun
 {
 	public const string UI = "MenuUI/";
@@ -22,18 +23,12 @@ static class MenuRun
 
 	public static OriginalGameData Dt { get { return SingletonMonoBehaviour<OriginalGameData>.Instance; } }
 
-	public static string Open(Action<OriginalGameData> setup = null, string saves = null)
+	public static string Open(Action<OriginalGameData> setup = null)
 	{
-		saves = Run.Start(saves);
-		Run.Commands("wait 10");
+		string saves = FieldRun.NewGame("勇者", false);
 		OriginalGameData dt = Dt;
-		// new game (TitleScene.ChangeFieldScene): the first-play flags, the name entered on the title
-		dt.SaveDataCommonInitSetting();
-		dt.SaveDataOriginalInitSetting();
-		dt.dataName[(int)eSystemData.NAME] = "勇者";
-		dt.charStr[0, 0] = dt.dataName[(int)eSystemData.NAME];
-		dt.dataParty[1] = 1;            // 莉娜 has joined
-		dt.GetPartyMaxHP();             // the starting equipment is handed out on its first read
+		dt.dataParty[1] = 1;            // 莉娜 has joined in 格雷's place
+		dt.GetPartyMaxHP();             // her starting equipment is handed out on its first read
 		dt.UserGold = 120;
 		dt.HeroPoint = 3;
 		dt.SetItem(0, 4);               // 回复药
@@ -42,57 +37,14 @@ static class MenuRun
 		dt.SetPartyHp(dt.GetPartyMaxHP() / 2);
 		if (setup != null) setup(dt);
 
-		// the field's menu button
-		GameObject main = Player("MainPlayer", "chara_hero");
-		GameObject subs = new GameObject("SubPlayerParent");
-		Player("SubPlayer1", "chara_mage").transform.SetParent(subs.transform, false);
-		SingletonMonoBehaviour<UIManager>.Instance.EventSystemDisable();
-		LoadingManager loading = SingletonMonoBehaviour<LoadingManager>.Instance;
-		loading.InitAction(true, false);
-		loading.SetAction(() => ChangeScene(main, subs), 1);
-		loading.LoadStart();
-		Run.Commands("wait 1");
-		Assert.NotNull(Scene);
+		Run.Commands("click FieldUI/Canvas_Field/ItemMenu");
+		FieldRun.Until(() => Scene != null && !SingletonMonoBehaviour<SceneChangeManager>.Instance.IsNowSceneChange && Run.Active(TOP.TrimEnd('/')));
 		return saves;
 	}
 
 	public static MenuScene Scene
 	{
 		get { return SingletonMonoBehaviour<SceneManager>.Instance.GetScene<MenuScene>(UserScene.eSceneKind.Menu); }
-	}
-
-	static GameObject Player(string name, string anime)
-	{
-		var controller = ScriptableObject.CreateInstance<DirectionalAnimationController>();
-		controller.anims = new[] { new DirectionalAnimationController.DirectionalAnim { down = new[] { anime + "_0", anime + "_1" } } };
-		GameObject go = new GameObject(name);
-		go.AddComponent<DirectionalAnimation>().DirectionalAnimController = controller;
-		return go;
-	}
-
-	static IEnumerator<float> ChangeScene(GameObject main, GameObject subs)
-	{
-		OriginalGameData dt = Dt;
-		SingletonMonoBehaviour<SceneChangeManager>.Instance.IsNowSceneChange = true;
-		// SetPartySprite
-		OriginalTexture tex = SingletonMonoBehaviour<OriginalTexture>.Instance;
-		tex.PartySprite[0] = main.GetComponent<DirectionalAnimation>().GetCurrentSprite(eAnimDir.Down, 1);
-		tex.PartySprite[1] = subs.transform.GetChild(0).GetComponent<DirectionalAnimation>().GetCurrentSprite(eAnimDir.Down, 1);
-		dt.SetBattlePartyLength();
-		SceneChangeDataHold hold = SingletonMonoBehaviour<SceneChangeDataHold>.Instance;
-		hold.DataHold(main.transform);
-		hold.DataHold(subs.transform);
-
-		IEnumerator<float> scene = SingletonMonoBehaviour<SceneChangeManager>.Instance.ChangeSceneAsync_2(eSceneName.MenuScene);
-		while (scene.MoveNext()) yield return scene.Current;
-		SingletonMonoBehaviour<LoadingManager>.Instance.NowProcCount++;
-		while (Scene == null) yield return -1f;
-
-		MenuScene menu = Scene;
-		menu.UIInitSetting();
-		menu.SetAnimationList(main.GetComponent<DirectionalAnimation>());
-		menu.SetAnimationList(subs.transform.GetChild(0).GetComponent<DirectionalAnimation>());
-		SingletonMonoBehaviour<SceneChangeManager>.Instance.IsNowSceneChange = false;
 	}
 
 	public static string Text(string path)
@@ -308,12 +260,19 @@ public class MenuTests
 
 	// 9
 	[Fact]
-	public void BackGoesToTheFieldWithTheAutosave()
+	public void BackReturnsToTheFieldOnTheSameTileWithTheAutosaveAndTheFieldWalks()
 	{
 		string saves = MenuRun.Open();
-		Run.Commands("click " + TOP + "BackButton", "wait 0.5");
-		Assert.True(MenuRun.Printed("scene Scenes/FieldScene requested"));
-		Assert.Contains(Directory.GetFiles(saves), f => Path.GetFileName(f).StartsWith("SD_ORIGINAL_1_"));
+		var tile = (4, 6);		// the start tile, where the menu was opened
+		File.Delete(Path.Combine(saves, "SD_ORIGINAL_1_0"));
+		Run.Commands("click " + TOP + "BackButton");
+		FieldRun.Until(FieldRun.MenuButtonOn);
+		Assert.Equal(2, MenuRun.Dt.UserMapID);
+		Assert.Equal(tile, FieldRun.Tile(FieldRun.Field.MainPlayer));
+		Assert.True(File.Exists(Path.Combine(saves, "SD_ORIGINAL_1_0")));	// timing 2, leaving the menu
+		HardKeyManager.Instance.IsProc = true;
+		FieldRun.Walk("RightArrow");
+		Assert.Equal((5, 6), FieldRun.Tile(FieldRun.Field.MainPlayer));
 	}
 
 	// 9

@@ -230,6 +230,208 @@ public class SystemTests
 		Assert.Equal(new byte[] { 4, 0, 0, 0 }, File.ReadAllBytes(Path.Combine(saves, "SD_ORIGINAL_1_9")));
 	}
 
+	// ---- 3-6. the jobs run from the field (a new game as the player starts it) ---------------------
+
+	const string FIELD = "FieldUI/Canvas_Field/";
+	const string HERO = "FieldUI/Canvas_HeroPoint/";
+	const string CAPTURE = "FieldUI/Canvas_Capture/";
+
+	/// <summary>New Game on the title up to the field (the storage permission given), the start event's
+	/// message read (the field UI is on then).</summary>
+	static string NewGame()
+	{
+		string saves = Run.Start();
+		Run.Commands("wait 10", "tap", "wait 1",
+			"click TitleUI/CanvasTitle/ButtonSpace/NewGame", "wait 0.5",
+			"click TitleUI/Canvas_Eula/Window/EulaCheck", "wait 0.5",
+			"click TitleUI/Canvas_Eula/Window/ButtonSpace/Yes", "wait 0.5",
+			"type TitleUI/CanvasTitle_NameInput/Window/NameField Hero", "wait 0.2",
+			"click TitleUI/CanvasTitle_NameInput/Window/ButtonSpace/Confirm", "wait 0.5",
+			"click TitleUI/CanvasTitle_NameInput/Check/Window/ButtonSpace/Yes", "wait 0.5",
+			"click TitleUI/Canvas_Capture/PermissionCheck/Window/ButtonSpace/Yes", "wait 2",
+			"tap", "wait 1");
+		Assert.True(Engine.FindPath(FIELD + "AdsButton").GetComponent<UnityEngine.UI.Button>().IsInteractable());
+		return saves;
+	}
+
+	static bool Interactable(string path)
+	{
+		return Engine.FindPath(path).GetComponent<UnityEngine.UI.Button>().IsInteractable();
+	}
+
+	static string Message()
+	{
+		return Engine.FindPath("System/Canvas_Talk/Message").GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	[Fact]
+	public void BelowThirtyStarsTheFieldAdsButtonShowsARewardedAdForAStarAndAtThirtyItIsNotOffered()
+	{
+		NewGame();
+		Data.HeroPoint = 29;
+		// the dialog takes answers after its 3 s wait
+		Run.Commands("click " + FIELD + "AdsButton", "wait 3.5");
+		Assert.True(Run.Active(HERO + "ShowOnly"));
+		Assert.True(Interactable(HERO + "ShowOnly/Yes"));
+		Run.Commands("click " + HERO + "ShowOnly/Yes", "wait 0.5");
+		Assert.Single(Engine.Output, l => l.Contains("ad rewardedVideo shown"));
+		Assert.Equal(30, Data.HeroPoint);
+		Assert.EndsWith("：30", Engine.FindPath(HERO + "ShowOnly/Text").GetComponent<UnityEngine.UI.Text>().text);
+
+		// 30 ★：見られない（閉じて開き直しても）
+		Assert.False(Interactable(HERO + "ShowOnly/Yes"));
+		Run.Commands("tap", "wait 0.2", "click " + HERO + "ShowOnly/No", "wait 0.5");
+		Assert.False(Run.Active(HERO + "ShowOnly"));
+		Run.Commands("click " + FIELD + "AdsButton", "wait 3.5", "click " + HERO + "ShowOnly/Yes", "wait 0.5");
+		Assert.False(Interactable(HERO + "ShowOnly/Yes"));
+		Assert.Single(Engine.Output, l => l.Contains("ad rewardedVideo shown"));
+		Assert.Equal(30, Data.HeroPoint);
+	}
+
+	/// <summary>Talks to the sage (map 2, from the start: left, down) with the keys and picks the ★ heal.</summary>
+	static void SageStarHeal(bool walk)
+	{
+		if (walk)
+			foreach (string k in new[] { "LeftArrow", "DownArrow" }) Run.Commands("key " + k, "wait 0.4");
+		Run.Commands("key Return", "wait 1", "tap", "wait 0.5",
+			"click System/Canvas_Select/Button5", "wait 3.5");
+		Assert.True(Run.Active(HERO + "Window"));
+	}
+
+	[Fact]
+	public void TheStarDialogOfAScriptTakesTheStarsOnYesAndRunsTheOtherBranchOnNoOrTooFewStars()
+	{
+		NewGame();
+		HardKeyManager.Instance.IsProc = true;	// the keys walk (as the menu's key setting does)
+		OriginalGameData dt = Data;
+		dt.HeroPoint = 1;
+		dt.SetPartyHp(1);
+
+		SageStarHeal(true);
+		Assert.True(Interactable(HERO + "Window/Yes"));
+		Run.Commands("click " + HERO + "Window/Yes", "wait 1");
+		Assert.False(Run.Active(HERO + "Window"));
+		Assert.Equal(0, dt.HeroPoint);
+		Assert.Equal(dt.GetPartyMaxHP(), dt.GetPartyHP());
+		Assert.Equal("星光治好了你们的伤。", Message());
+		Run.Commands("tap", "wait 1");
+
+		// ★が足りない：はいは押せず、いいえでもう一方へ
+		dt.SetPartyHp(1);
+		SageStarHeal(false);
+		Assert.False(Interactable(HERO + "Window/Yes"));
+		Run.Commands("click " + HERO + "Window/No", "wait 1");
+		Assert.Equal("那就下次吧。", Message());
+		Assert.Equal(1, dt.GetPartyHP());
+		Assert.Equal(0, dt.HeroPoint);
+		Run.Commands("tap", "wait 1");
+		Assert.False(Run.Active("System/Canvas_Talk"));
+	}
+
+	/// <summary>From the start: the chest on the right (the key), the field item above, the gate, the exit
+	/// beyond it (a map change to map 3).</summary>
+	static void LeaveTheVillage()
+	{
+		HardKeyManager.Instance.IsProc = true;
+		foreach (string k in new[] { "RightArrow", "Return", "LeftArrow", "UpArrow", "UpArrow", "Return", "UpArrow", "UpArrow", "UpArrow" })
+			Run.Commands("key " + k, "wait 0.5");
+		Run.Commands("wait 3");
+		Assert.Equal(3, Data.UserMapID);
+	}
+
+	[Fact]
+	public void TheInterstitialAdShowsOnAMapChangeForAPlayerWithoutPremiumOnly()
+	{
+		NewGame();
+		LeaveTheVillage();
+		Assert.True(Logged("admob interstitial"));
+		Assert.True(Logged("admob interstitial YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID closed"));
+
+		// プレミアム（★のダイアログの購入ボタンから）：広告は出ない
+		NewGame();
+		try
+		{
+			jp.priritec.BillingUtility.TestMarkBought(ADS_DELETE_ITEM);
+			Run.Commands("click " + FIELD + "AdsButton", "wait 3.5", "click " + HERO + "Shop/Buy", "wait 1");
+			Assert.True(Data.IsPremium());
+			Assert.False(Run.Active(HERO + "ShowOnly"));
+			Assert.False(Run.Active(FIELD + "AdsButton"));
+		}
+		finally
+		{
+			ForgetBought();
+		}
+		LeaveTheVillage();
+		Assert.False(Logged("admob interstitial"));
+	}
+
+	static string[] Pictures(string saves)
+	{
+		string dir = Path.Combine(saves, "Pictures", "Screenshots");
+		return Directory.Exists(dir) ? Directory.GetFiles(dir) : new string[0];
+	}
+
+	[Fact]
+	public void TheCameraIconTakesAScreenshotThatIsSavedToThePicturesSharedOrDeleted()
+	{
+		string saves = NewGame();
+		string shot = Path.Combine(saves, "tokeitou.png");
+		// アイコンを押したまま横に引く（75 px 以上）と撮り、確認を出す
+		Run.Commands("drag " + CAPTURE + "CameraArea 90", "wait 2");
+		Assert.True(File.Exists(shot));
+		Assert.True(Run.Active(CAPTURE + "CaptureSpace"));
+		Assert.Equal("已保存截图", Engine.FindPath(CAPTURE + "CaptureSpace/Window/Text").GetComponent<UnityEngine.UI.Text>().text);
+		Assert.NotNull(Engine.FindPath(CAPTURE + "CaptureSpace/CaptureFrame/CaptureImage").GetComponent<UnityEngine.UI.Image>().sprite);
+
+		Run.Commands("click " + CAPTURE + "CaptureSpace/Window/ButtonSpace/SNS", "wait 0.2");
+		Assert.True(Logged("share: text=#短篇RPG\u00A0#永夜钟塔 url= http://share.example/j/sample image=" + shot));
+		Run.Commands("click " + CAPTURE + "CaptureSpace/Window/ButtonSpace/OK", "wait 1");
+		string saved = Assert.Single(Pictures(saves));
+		Assert.StartsWith("tokeitou_", Path.GetFileName(saved));
+		Assert.False(File.Exists(shot));
+		Assert.False(Run.Active(CAPTURE + "CaptureSpace"));
+
+		// もう一枚：戻る→削除の確認→はい
+		Run.Commands("drag " + CAPTURE + "CameraArea 90", "wait 2",
+			"click " + CAPTURE + "CaptureSpace/Window/ButtonSpace/Back", "wait 0.2");
+		Assert.True(Run.Active(CAPTURE + "CaptureSpace/DeleteCheck"));
+		Run.Commands("click " + CAPTURE + "CaptureSpace/DeleteCheck/Window/ButtonSpace/Yes", "wait 0.5");
+		Assert.False(File.Exists(shot));
+		Assert.Single(Pictures(saves));
+		Assert.False(Run.Active(CAPTURE + "CaptureSpace"));
+	}
+
+	[Fact]
+	public void AShortPullTakesNoScreenshot()
+	{
+		string saves = NewGame();
+		Run.Commands("drag " + CAPTURE + "CameraArea 60", "wait 2");
+		Assert.False(File.Exists(Path.Combine(saves, "tokeitou.png")));
+		Assert.False(Run.Active(CAPTURE + "CaptureSpace"));
+	}
+
+	[Fact]
+	public void WithoutTheStoragePermissionTheCameraAsksForItFirst()
+	{
+		// 保存した後、端末の設定で保存の権限を取り消してから「つづきから」
+		string saves = NewGame();
+		Data.ProcAutoSave(4);
+		Run.Commands("wait 0.1");
+		File.Delete(Path.Combine(saves, "permissions.txt"));
+		Boot(saves);
+		Run.Commands("tap", "wait 1", "click TitleUI/CanvasTitle/ButtonSpace/Continue", "wait 3", "tap", "wait 1");
+		Assert.Equal(Scenes.FIELD, Engine.ActiveScene);
+		Assert.False(Run.Active(CAPTURE + "CameraArea"));
+		Assert.True(Run.Active(CAPTURE + "CaptureNotPermit"));
+		Run.Commands("click " + CAPTURE + "CaptureNotPermit", "wait 0.2");
+		Assert.True(Run.Active(CAPTURE + "PermissionCheck"));
+		Run.Commands("click " + CAPTURE + "PermissionCheck/Window/ButtonSpace/Yes", "wait 0.5");
+		Assert.True(Logged("permission android.permission.WRITE_EXTERNAL_STORAGE granted"));
+		Assert.False(Run.Active(CAPTURE + "PermissionCheck"));
+		Assert.False(Run.Active(CAPTURE + "CaptureNotPermit"));
+		Assert.True(Run.Active(CAPTURE + "CameraArea"));
+	}
+
 	// ---- 7. reminder ----------------------------------------------------------------------------
 
 	static string[] Reminders(string saves)
