@@ -286,7 +286,7 @@ public class BattleTests
 	/// <summary>The battle frees its images when it ends; the next encounter on the same map loads them
 	/// again before the battle's Start reads them.</summary>
 	[Fact]
-	public void ASecondBattleOnTheSameMapShowsItsBackgroundAndEnemies()
+	public void ASecondBattleOnTheSameMapStartsWithItsEnemies()
 	{
 		BattleScene s = Enter();
 		Dt.btAB[1][0] = 1;

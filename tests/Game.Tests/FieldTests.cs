@@ -97,6 +97,15 @@ public class FieldTests
 	}
 
 	[Fact]
+	public void WithoutHardKeysThePadWalksTheParty()
+	{
+		NewGame();
+		Transform player = Field.MainPlayer;
+		Run.Commands("drag FieldUI/Canvas_Pad 60", "wait 0.5");
+		Assert.Equal((5, 6), Tile(player));
+	}
+
+	[Fact]
 	public void TheEldersTalkTypesItsTextAndTheChoiceTakesItsBranch()
 	{
 		NewGameKeys();

@@ -1,8 +1,6 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using CreativeSpore.RpgMapEditor;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
