@@ -24,6 +24,8 @@ public static partial class Scenes
 		Engine.Set( field, "mapData", tileMap );
 		Engine.Set( field, "tileSetSC", Resources.Load<TileSetData>( "map/TileSetData" ) );
 		Engine.Set( field, "MapDataSC", Resources.Load<MapData>( "map/MapData" ) );
+		// アイテムボタンのリストで同じアイテムをもう一度押すとクイックアイテムにする
+		Engine.Set( field, "IsItemCanSelect", true );
 
 		// 主人公と、キャラクターの親
 		GameObject player = Character( Node( root, "Player" ) );

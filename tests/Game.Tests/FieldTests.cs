@@ -106,6 +106,21 @@ public class FieldTests
 	}
 
 	[Fact]
+	public void TheItemButtonsListSetsTheHighlightedItemAsTheQuickItem()
+	{
+		NewGame();
+		Run.Commands("drag FieldUI/Canvas_Pad 0 60", "wait 1", "click FieldUI/Canvas_Field/ItemButton", "wait 0.5");
+		Assert.True(Run.Active("FieldUI/Canvas_List_Item"));
+		Assert.Equal(-1, Dt.UserSelectItem);
+		string row = "FieldUI/Canvas_List_Item/ScrollView/Content/Row0";
+		Assert.True(Run.Active(row + "/Select"));
+		int id = Engine.FindPath(row).GetComponent<ButtonController>().SelectNumber;
+		Run.Commands("click " + row, "wait 0.3");
+		Assert.Equal(id, Dt.UserSelectItem);
+		Assert.False(Run.Active("FieldUI/Canvas_List_Item"));
+	}
+
+	[Fact]
 	public void TheEldersTalkTypesItsTextAndTheChoiceTakesItsBranch()
 	{
 		NewGameKeys();
