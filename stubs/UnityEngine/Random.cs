@@ -4,7 +4,10 @@ namespace UnityEngine
 	public static class Random
 	{
 		const int Steps = 1 << 24;
-		static readonly System.Random rng = new System.Random(0);
+		static System.Random rng = new System.Random(0);
+
+		/// <summary>Back to the first number, as at a new run.</summary>
+		internal static void Reset() { rng = new System.Random(0); }
 
 		/// <summary>From min up to but not including max; min when max is not above it.</summary>
 		public static int Range(int min, int max)
