@@ -28,6 +28,9 @@ namespace UnityEngine
 		static readonly string[] TextExtensions = { ".bytes", ".txt", ".json" };
 		static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
 
+		/// <summary>Forgets every loaded asset, as a new run of the program has none.</summary>
+		internal static void Reset() { loaded.Clear(); }
+
 		static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
