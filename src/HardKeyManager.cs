@@ -185,10 +185,12 @@ public class HardKeyManager : SingletonMonoBehaviour<HardKeyManager>
 	}
 
 	/* パッドがつながっているか
-	 * パッドの一覧は Input.GetJoystickNames で取るものだが、この実行環境の Input にはないので、つながっていないと答える
 	 */
 	public bool IsCheckHardKeyDevice()
 	{
+		foreach( string name in Input.GetJoystickNames() ){
+			if( !string.IsNullOrEmpty( name ) ){ return true; }
+		}
 		return false;
 	}
 

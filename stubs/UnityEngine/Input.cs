@@ -45,6 +45,9 @@ namespace UnityEngine
 
 		public static float GetAxis(string axisName) { return GetAxisRaw(axisName); }
 
+		/// <summary>The game pads connected: none on the stand-in device (a phone).</summary>
+		public static string[] GetJoystickNames() { return new string[0]; }
+
 		public static Vector3 mousePosition
 		{
 			get { return new Vector3(Screen.width / 2f + PointerOffset.x, Screen.height / 2f + PointerOffset.y, 0f); }
