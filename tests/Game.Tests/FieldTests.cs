@@ -17,37 +17,6 @@ public class FieldTests
 	static OriginalGameData Dt => SingletonMonoBehaviour<OriginalGameData>.Instance;
 	static FieldScene Field => SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>(UserScene.eSceneKind.Field);
 
-	/// <summary>New Game on the title up to the field, with the start event's message read.</summary>
-	static string NewGame(string name = "Hero")
-	{
-		string saves = Run.Start();
-		Run.Commands("wait 10", "tap", "wait 1",
-			"click TitleUI/CanvasTitle/ButtonSpace/NewGame", "wait 0.5",
-			"click TitleUI/Canvas_Eula/Window/EulaCheck", "wait 0.5",
-			"click TitleUI/Canvas_Eula/Window/ButtonSpace/Yes", "wait 0.5",
-			"type TitleUI/CanvasTitle_NameInput/Window/NameField " + name, "wait 0.2",
-			"click TitleUI/CanvasTitle_NameInput/Window/ButtonSpace/Confirm", "wait 0.5",
-			"click TitleUI/CanvasTitle_NameInput/Check/Window/ButtonSpace/Yes", "wait 0.5",
-			"click TitleUI/Canvas_Capture/PermissionCheck/Window/ButtonSpace/Yes", "wait 2",
-			"tap", "wait 1");
-		return saves;
-	}
-
-	/// <summary>New game with a keyboard taken as the hard-key device (as the menu's key setting does).</summary>
-	static string NewGameKeys()
-	{
-		string saves = NewGame();
-		HardKeyManager.Instance.IsProc = true;
-		return saves;
-	}
-
-	static (int x, int y) Tile(Transform t) => ((int)(t.position.x / 0.24f), (int)(-t.position.y / 0.24f));
-
-	static void Walk(params string[] keys)
-	{
-		foreach (string k in keys) Run.Commands("key " + k, "wait 0.4");
-	}
-
 	/// <summary>Faces the NPC, starts its talk with A and reads the first message.</summary>
 	static void Talk()
 	{
@@ -72,7 +41,7 @@ public class FieldTests
 
 		Assert.Equal(2, Dt.UserMapID);
 		Assert.Equal("Hero", Dt.charStr[0, 0]);
-		Assert.Equal((4, 6), Tile(Field.MainPlayer));
+		Assert.Equal((4, 6), FieldRun.Tile(Field.MainPlayer));
 		Assert.Equal("这里是村子。", Engine.FindPath("System/Canvas_Talk/Message").GetComponent<Text>().text);
 		Assert.False(Engine.FindPath(FIELD + "ItemMenu").GetComponent<Button>().IsInteractable());
 		Run.Commands("tap", "wait 1");
@@ -83,14 +52,14 @@ public class FieldTests
 	[Fact]
 	public void ArrowKeysWalkTileByTileFollowersTrailAWallStopsAndTheCameraStaysInside()
 	{
-		NewGameKeys();
+		FieldRun.NewGame();
 		Transform player = Field.MainPlayer;
-		Walk("RightArrow", "UpArrow");
-		Assert.Equal((5, 5), Tile(player));
-		Walk("UpArrow");
-		Assert.Equal((5, 5), Tile(player));
+		FieldRun.Walk("RightArrow", "UpArrow");
+		Assert.Equal((5, 5), FieldRun.Tile(player));
+		FieldRun.Walk("UpArrow");
+		Assert.Equal((5, 5), FieldRun.Tile(player));
 		Transform follower = Field.SubPlayerParent.GetChild(0);
-		Assert.Equal((5, 6), Tile(follower));
+		Assert.Equal((5, 6), FieldRun.Tile(follower));
 		Camera cam = Camera.main;
 		Assert.True(cam.transform.position.x - cam.orthographicSize * cam.aspect >= -0.01f);
 		Assert.True(cam.transform.position.y + cam.orthographicSize <= 0.01f);
@@ -99,16 +68,16 @@ public class FieldTests
 	[Fact]
 	public void WithoutHardKeysThePadWalksTheParty()
 	{
-		NewGame();
+		FieldRun.NewGame("Hero", false);
 		Transform player = Field.MainPlayer;
 		Run.Commands("drag FieldUI/Canvas_Pad 60", "wait 0.5");
-		Assert.Equal((5, 6), Tile(player));
+		Assert.Equal((5, 6), FieldRun.Tile(player));
 	}
 
 	[Fact]
 	public void TheItemButtonsListSetsTheHighlightedItemAsTheQuickItem()
 	{
-		NewGame();
+		FieldRun.NewGame("Hero", false);
 		Run.Commands("drag FieldUI/Canvas_Pad 0 60", "wait 1", "click FieldUI/Canvas_Field/ItemButton", "wait 0.5");
 		Assert.True(Run.Active("FieldUI/Canvas_List_Item"));
 		Assert.Equal(-1, Dt.UserSelectItem);
@@ -123,8 +92,8 @@ public class FieldTests
 	[Fact]
 	public void TheEldersTalkTypesItsTextAndTheChoiceTakesItsBranch()
 	{
-		NewGameKeys();
-		Walk("DownArrow");
+		FieldRun.NewGame();
+		FieldRun.Walk("DownArrow");
 		Text message = Engine.FindPath("System/Canvas_Talk/Message").GetComponent<Text>();
 		Run.Commands("key Return", "wait 0.05");
 		Assert.True(message.text.Length < "年轻人，你愿意帮助村子吗？".Length);
@@ -149,8 +118,8 @@ public class FieldTests
 	[Fact]
 	public void TheShopSellsWithinTheGoldAndBuysBack()
 	{
-		NewGameKeys();
-		Walk("LeftArrow");
+		FieldRun.NewGame();
+		FieldRun.Walk("LeftArrow");
 		HardKeyManager.Instance.IsProc = false;	// the list by touch (with keys on, the key cursor picks the row)
 		Talk();
 		Run.Commands("click " + SELECT + "Button0", "wait 1");
@@ -182,20 +151,20 @@ public class FieldTests
 	/// <summary>From the start: the chest on the right (the key), the field item above, the gate.</summary>
 	static void OpenChestTakeItemOpenGate()
 	{
-		Walk("RightArrow");
+		FieldRun.Walk("RightArrow");
 		Run.Commands("key Return", "wait 0.5");
-		Walk("LeftArrow", "UpArrow");
-		Walk("UpArrow");
+		FieldRun.Walk("LeftArrow", "UpArrow");
+		FieldRun.Walk("UpArrow");
 		Run.Commands("key Return", "wait 0.5");
 	}
 
 	[Fact]
 	public void TheChestTheFieldItemAndTheGateWorkOnce()
 	{
-		NewGameKeys();
+		FieldRun.NewGame();
 		Transform icons = Engine.FindPath(FIELD + "MiniMap/Frame/Mask/MiniMap");
 		int iconCount = icons.childCount;
-		Walk("RightArrow");
+		FieldRun.Walk("RightArrow");
 		Run.Commands("key Return", "wait 0.5");
 		Assert.Equal(1, Dt.GetItem(1));
 		Assert.True(Dt.GetTreasure(0));
@@ -203,32 +172,32 @@ public class FieldTests
 		Run.Commands("key Return", "wait 0.5");
 		Assert.Equal(1, Dt.GetItem(1));
 
-		Walk("LeftArrow", "UpArrow");
+		FieldRun.Walk("LeftArrow", "UpArrow");
 		Assert.Equal(2, Dt.GetItem(0));
 		Assert.True(Dt.GetFieldItem(0));
-		Walk("DownArrow", "UpArrow");
+		FieldRun.Walk("DownArrow", "UpArrow");
 		Assert.Equal(2, Dt.GetItem(0));
 
-		Walk("UpArrow");
-		Assert.Equal((4, 5), Tile(Field.MainPlayer));
+		FieldRun.Walk("UpArrow");
+		Assert.Equal((4, 5), FieldRun.Tile(Field.MainPlayer));
 		Run.Commands("key Return", "wait 0.5");
 		Assert.True(Dt.GetGate(0));
 		Assert.Equal(0, Dt.GetItem(1));
-		Walk("UpArrow");
-		Assert.Equal((4, 4), Tile(Field.MainPlayer));
+		FieldRun.Walk("UpArrow");
+		Assert.Equal((4, 4), FieldRun.Tile(Field.MainPlayer));
 	}
 
 	[Fact]
 	public void TheExitLoadsTheOtherMapAtItsTileAndAutosaves()
 	{
-		string saves = NewGameKeys();
+		string saves = FieldRun.NewGame();
 		OpenChestTakeItemOpenGate();
 		System.IO.File.Delete(System.IO.Path.Combine(saves, "SD_ORIGINAL_1_0"));
-		Walk("UpArrow", "UpArrow");
-		Walk("UpArrow");
+		FieldRun.Walk("UpArrow", "UpArrow");
+		FieldRun.Walk("UpArrow");
 		Run.Commands("wait 3");
 		Assert.Equal(3, Dt.UserMapID);
-		Assert.Equal((2, 2), Tile(Field.MainPlayer));
+		Assert.Equal((2, 2), FieldRun.Tile(Field.MainPlayer));
 		Assert.True(Engine.FindPath(FIELD + "ItemMenu").GetComponent<Button>().IsInteractable());
 		Assert.Single(Field.EncParent.GetComponentsInChildren<EncountData>());
 		Assert.True(System.IO.File.Exists(System.IO.Path.Combine(saves, "SD_ORIGINAL_1_0")));
@@ -237,7 +206,7 @@ public class FieldTests
 	/// <summary>Talks to the sage (from the start: left, down) and picks choice _n.</summary>
 	static void Sage(int n, bool walk = false)
 	{
-		if (walk) Walk("LeftArrow", "DownArrow");
+		if (walk) FieldRun.Walk("LeftArrow", "DownArrow");
 		Talk();
 		Run.Commands("click " + SELECT + "Button" + n, "wait 1");
 	}
@@ -245,7 +214,7 @@ public class FieldTests
 	[Fact]
 	public void ScriptResultsGiveItemsChangeThePartyAndTheTileSetAndClearTheGame()
 	{
-		NewGameKeys();
+		FieldRun.NewGame();
 		Sage(0, true);
 		Assert.True(Run.Active("FieldUI/Canvas_Battle_Result"));
 		Run.Commands("wait 2", "tap", "wait 1");
@@ -275,7 +244,7 @@ public class FieldTests
 	[Fact]
 	public void TheBigMapChapterAndRouteGuideShowTheWayToTheChapterGoal()
 	{
-		NewGameKeys();
+		FieldRun.NewGame();
 		Run.Commands("click " + FIELD + "MiniMap/Button", "wait 0.5");
 		Assert.True(Run.Active("FieldUI/Canvas_BigMap"));
 		Assert.Equal("和村里的长老谈谈", Engine.FindPath("FieldUI/Canvas_BigMap/Window/Down/ScrollText").GetComponent<Text>().text);
@@ -283,7 +252,7 @@ public class FieldTests
 		Assert.False(Run.Active("FieldUI/Canvas_BigMap"));
 
 		// the goal of the first sub-chapter is (5,5) on this map: arrows from (4,7) along the route
-		Walk("DownArrow");
+		FieldRun.Walk("DownArrow");
 		Run.Commands("click " + FIELD + "GuideButton", "wait 0.5");
 		Assert.True(Field.GuideParent.childCount >= 2);
 
@@ -299,7 +268,7 @@ public class FieldTests
 	[Fact]
 	public void ThePadModeIsSavedAndTheBackKeyReturnsToTheTitle()
 	{
-		string saves = NewGame();
+		string saves = FieldRun.NewGame("Hero", false);
 		bool fixedPad = Dt.SysPadFixed;
 		Run.Commands("click " + FIELD + "PadChangeButton", "wait 0.5");
 		Assert.Equal(!fixedPad, Dt.SysPadFixed);
@@ -340,17 +309,17 @@ public class FieldTests
 	[Fact]
 	public void AnNpcBlocksThePartyAsAWallDoes()
 	{
-		NewGameKeys();
-		Walk("DownArrow", "DownArrow");
-		Assert.Equal((4, 7), Tile(Field.MainPlayer));
-		Walk("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow");
-		Assert.Equal((1, 7), Tile(Field.MainPlayer));
+		FieldRun.NewGame();
+		FieldRun.Walk("DownArrow", "DownArrow");
+		Assert.Equal((4, 7), FieldRun.Tile(Field.MainPlayer));
+		FieldRun.Walk("LeftArrow", "LeftArrow", "LeftArrow", "LeftArrow");
+		Assert.Equal((1, 7), FieldRun.Tile(Field.MainPlayer));
 	}
 
 	[Fact]
 	public void AddingAnEquippedItemKeepsTheWornCopy()
 	{
-		NewGame();
+		FieldRun.NewGame("Hero", false);
 		OriginalGameData dt = Dt;
 		int sword = dt.GetEquipATID(0);
 		Assert.Equal(0, dt.GetItem(sword));
@@ -365,7 +334,7 @@ public class FieldTests
 	[Fact]
 	public void AnEncounterAreaCountsItsStepsAndPicksOneOfItsTables()
 	{
-		NewGame();
+		FieldRun.NewGame("Hero", false);
 		EncountData area = new GameObject("Area").AddComponent<EncountData>();
 		area.AreaX = 2; area.AreaY = 3; area.AreaW = 2; area.AreaH = 1;
 		Assert.True(area.IsCheckInside(3, 3));

@@ -240,16 +240,7 @@ public class SystemTests
 	/// message read (the field UI is on then).</summary>
 	static string NewGame()
 	{
-		string saves = Run.Start();
-		Run.Commands("wait 10", "tap", "wait 1",
-			"click TitleUI/CanvasTitle/ButtonSpace/NewGame", "wait 0.5",
-			"click TitleUI/Canvas_Eula/Window/EulaCheck", "wait 0.5",
-			"click TitleUI/Canvas_Eula/Window/ButtonSpace/Yes", "wait 0.5",
-			"type TitleUI/CanvasTitle_NameInput/Window/NameField Hero", "wait 0.2",
-			"click TitleUI/CanvasTitle_NameInput/Window/ButtonSpace/Confirm", "wait 0.5",
-			"click TitleUI/CanvasTitle_NameInput/Check/Window/ButtonSpace/Yes", "wait 0.5",
-			"click TitleUI/Canvas_Capture/PermissionCheck/Window/ButtonSpace/Yes", "wait 2",
-			"tap", "wait 1");
+		string saves = FieldRun.NewGame("Hero", false);
 		Assert.True(Engine.FindPath(FIELD + "AdsButton").GetComponent<UnityEngine.UI.Button>().IsInteractable());
 		return saves;
 	}
