@@ -1558,13 +1558,11 @@ public class MenuScene: BaseScene
     {
         // ----- 現在の装備IDを取得 -----
         int bfId = -1;
+        // 未装備（-1）なら bfId は -1 のまま
+        if( -1 != dt.dataChara[exData[I_EQUIP_CHAR_ID]][ isEx[IS_EQ_AT] ? 2 : 3 ] )
         {
-            // 未装備（-1）なら bfId は -1 のまま
-            if( -1 == dt.dataChara[exData[I_EQUIP_CHAR_ID]][ isEx[IS_EQ_AT] ? 2 : 3 ] )
-            {
-            }
             // 武器装備中の場合
-            else if( isEx[IS_EQ_AT] )
+            if( isEx[IS_EQ_AT] )
             {
                 bfId = dt.itemData[
                     dt.dataChara[exData[I_EQUIP_CHAR_ID]][
