@@ -17,12 +17,12 @@ public static partial class Scenes
 		GameObject scene = new GameObject( "BattleScene" );
 		BattleScene battle = scene.AddComponent<BattleScene>();
 		Engine.Set( battle, "sceneKind", UserScene.eSceneKind.Battle );
-		Engine.Set( battle, "normalNumSprite", Sprites( 10 ) );
-		Engine.Set( battle, "healNumSprite", Sprites( 10 ) );
-		Engine.Set( battle, "criticalNumSprite", Sprites( 10 ) );
-		Engine.Set( battle, "elementNumSprite", Sprites( 10 ) );
-		Engine.Set( battle, "missNumSprite", Sprites( 1 ) );
-		Engine.Set( battle, "stateIconNumSprite", Sprites( 10 ) );
+		Engine.Set( battle, "normalNumSprite", Sprites( "normalNum", 10 ) );
+		Engine.Set( battle, "healNumSprite", Sprites( "healNum", 10 ) );
+		Engine.Set( battle, "criticalNumSprite", Sprites( "criticalNum", 10 ) );
+		Engine.Set( battle, "elementNumSprite", Sprites( "elementNum", 10 ) );
+		Engine.Set( battle, "missNumSprite", Sprites( "missNum", 1 ) );
+		Engine.Set( battle, "stateIconNumSprite", Sprites( "stateIconNum", 10 ) );
 		Engine.Set( battle, "gaugeNumPrefab", Prefab( scene, "GaugeDigit" ) );
 		GameObject stateIcon = Prefab( scene, "StateIcon" );
 		Child( stateIcon, "Number" ).AddComponent<Image>();
@@ -209,7 +209,7 @@ public static partial class Scenes
 	{
 		GameObject result = Child( _ui, eUIKind.Canvas_Battle_Result.ToString() );
 		ResultUIController ctrl = result.AddComponent<ResultUIController>();
-		Engine.Set( ctrl, "TitleSprite", Sprites( 2 ) );
+		Engine.Set( ctrl, "TitleSprite", Sprites( "Title", 2 ) );
 		Child( result, "Window/Tips/Rect/ScrollText" ).AddComponent<ScrollText>();
 		Button( result, "Window/Hero", eButtonUniquType.Result_Hero );
 		result.SetActive( false );
@@ -250,11 +250,14 @@ public static partial class Scenes
 		return new AnimationCurve( new Keyframe( 0f, _from ), new Keyframe( 1f, _to ) );
 	}
 
-	static Sprite[] Sprites( int _count )
+	/* 空の絵の組：名前は組と番号（"normalNum_7"）なので、dump で数字が読める
+	 */
+	static Sprite[] Sprites( string _set, int _count )
 	{
 		Sprite[] list = new Sprite[ _count ];
 		for( int i = 0; i < _count; i++ ){
 			list[ i ] = new Sprite();
+			list[ i ].name = _set + "_" + i;
 		}
 		return list;
 	}

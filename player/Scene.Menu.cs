@@ -225,6 +225,7 @@ public static partial class Scenes
 		Button( hero, "ShowOnly/No", eButtonUniquType.None ).SelectNumber = 1;
 		Button( hero, "Shop/Charge", eButtonUniquType.HeroPointCharge );
 		Button( hero, "Shop/Buy", eButtonUniquType.Billing_Check );
+		Button( hero, "Shop/Shop", eButtonUniquType.Billing_Shop );
 		YesNo( hero, "ShopDialog/ButtonSpace" );
 		// キャンバスは有効（読み込み時に初期化される）、中の窓は ConsumeCheckUI.Set が出す
 		foreach( string n in new[]{ "Window", "ShowOnly", "Shop", "ShopDialog" } ){

@@ -334,6 +334,12 @@ public class SystemTests
 	public void TheInterstitialAdShowsOnAMapChangeForAPlayerWithoutPremiumOnly()
 	{
 		NewGame();
+		// ★のダイアログのショップボタンから購入の確認へ：はいはストアへ行き、払われない
+		Run.Commands("click " + FIELD + "AdsButton", "wait 3.5", "click " + HERO + "Shop/Shop", "wait 0.2",
+			"click " + HERO + "ShopDialog/ButtonSpace/Yes", "wait 1");
+		Assert.True(Logged("billing: purchase of " + ADS_DELETE_ITEM + " failed"));
+		Assert.False(Data.IsPremium());
+		Run.Commands("click " + HERO + "ShopDialog/ButtonSpace/No", "wait 0.2", "click " + HERO + "ShowOnly/No", "wait 0.5");
 		LeaveTheVillage();
 		Assert.True(Logged("admob interstitial"));
 		Assert.True(Logged("admob interstitial YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID closed"));
