@@ -158,7 +158,8 @@ public static partial class Scenes
 		Child( ui, eUIKind.Canvas_WorldSpace.ToString() + "/GetItem" ).AddComponent<WorldSpaceUI>();
 		Child( ui, eUIKind.Canvas_List_Item.ToString() ).SetActive( false );
 		MenuHeroPoint( ui );
-		Child( ui, eUIKind.Canvas_Battle_Result.ToString() ).SetActive( false );
+		// スクリプトのリザルト（6031）：戦闘と同じ窓
+		BattleResult( ui );
 	}
 
 	/* 章の表示：章の名前、進み具合のゲージ、ヒントの文

@@ -70,12 +70,15 @@ public class GateController : NonPlayerController
 	Open()
 	{
 		OriginalGameData dt = SingletonMonoBehaviour<OriginalGameData>.Instance;
+		FieldScene field = SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>( UserScene.eSceneKind.Field );
 		dt.SetGateOn( GateNo );
 		if( KeyItemID >= 0 && IsKeyLost ){
 			dt.AddItem( KeyItemID, -1 );
+			// 鍵がクイックアイテムなら、アイテムボタンから消える
+			field.SetItemButton();
 		}
 		SetOpened();
-		SingletonMonoBehaviour<SceneManager>.Instance.GetScene<FieldScene>( UserScene.eSceneKind.Field ).MinimapCtrl.DestroyMinimapIcon( transform );
+		field.MinimapCtrl.DestroyMinimapIcon( transform );
 		PlayEvent( EventFile, EventName );
 	}
 

@@ -23,12 +23,15 @@ TALK_UI_ON, TALK_UI_OFF, SEL_SET, SEL_WAIT = 520, 521, 800, 801    # 520: b show
 DIR_U, DIR_D, DIR_R, DIR_L = 0, 1, 2, 3
 RECT_CHAR, RECT_SELF, RECT_PLAYER, RECT_FRONT = 1, 2, 3, 4
 TA_SE, A_GOLD = 0, 29
+A_SELECT_ITEM, A_ITEM, B_VALUE, C_EQUAL = 24, 25, 1, 0   # 6001: the quick item (24) equals a value
+POTION = 0
+FLG_AND = 0
 A_HP, SET_MAX_RATE = 9, 2                        # 6000: party HP set to a % of the max
 CONSUME_AC_KIND_REC = 2                          # 6026: the ★ dialog's action text (full heal)
 
 # ---- maps: '#' wall, '.' floor (collision 1 blocks, 0 passes) ------------------------------------
 # map 2 (village, 20 x 12): start (4,6); field item (4,5); gate (4,4) in the wall row; exit (4,2)
-# beyond it; elder (4,8), shopkeeper (2,6), sage (3,8), chest (6,6)
+# beyond it; elder (4,8), shopkeeper (2,6), sage (3,8), chest (6,6), villager (6,8)
 MAP_2 = [
     '####################',
     '#..................#',
@@ -43,7 +46,8 @@ MAP_2 = [
     '#..................#',
     '####################',
 ]
-# map 3 (forest, 16 x 10, one encounter area over all of it in ev_data): entry (2,2); exit (1,1)
+# map 3 (forest, 16 x 10, one encounter area over all of it in ev_data): entry (2,2); exit (1,1);
+# the boss (6,6), the third sub-chapter's goal
 MAP_3 = [
     '################',
     '#..............#',
@@ -89,8 +93,8 @@ def anim(name):
                        for d in ('down', 'left', 'right', 'up')}]}
 
 
-CHARA_ANIMES = ['chara_hero', 'chara_mage', 'chara_knight', 'npc_elder', 'npc_shop', 'npc_sage', 'obj_chest',
-                'obj_item', 'obj_gate']
+CHARA_ANIMES = ['chara_hero', 'chara_mage', 'chara_knight', 'npc_elder', 'npc_shop', 'npc_sage', 'npc_villager',
+                'obj_chest', 'obj_item', 'obj_gate']
 
 
 # ---- scripts ----------------------------------------------------------------------------------
@@ -114,11 +118,12 @@ def start_event(text, member=-1):
 
 
 def elder():
-    """Two-way choice: 0 sets flag 11 (the first sub-chapter's done flag), 1 gives 100 gold."""
+    """Two-way choice: 0 sets flag 11 (the first sub-chapter's done flag) and redraws the chapter (6025),
+    1 gives 100 gold."""
     s = Script().cmd(TALK_UI_ON, b(True))
     talk(s, '长老', '年轻人，你愿意帮助村子吗？')
     choose(s, ['愿意', '先给我点钱'])
-    s.label(0).cmd(EV_EF_ON, H(11))
+    s.label(0).cmd(EV_EF_ON, H(11)).cmd(6025)
     talk(s, '长老', '那就拜托你了。去东边的森林看看吧。').cmd(TALK_UI_OFF).cmd(EV_END)
     s.label(1).cmd(6002, H(TA_SE), H(A_GOLD), H(0), H(100))
     return talk(s, '长老', '拿去吧。').cmd(TALK_UI_OFF).cmd(EV_END)
@@ -132,13 +137,30 @@ def shopkeeper():
     return s.label(1).cmd(TALK_UI_OFF).cmd(6022).cmd(EV_END)
 
 
+def villager():
+    """Asks to be shown a potion: with the potion as the quick item (6001, kind 24) takes one (6003)."""
+    s = Script().cmd(TALK_UI_ON, b(True))
+    talk(s, '村民', '能给我看看药水吗？')
+    s.cmd(6001, B(0), H(TA_SE), H(A_SELECT_ITEM), H(0), H(B_VALUE), H(POTION), H(0), H(C_EQUAL))
+    talk(s, '村民', '把药水设为快捷道具再来吧。').cmd(TALK_UI_OFF).cmd(EV_END)
+    s.label(0).cmd(6003, H(TA_SE), H(A_ITEM), H(POTION), H(1))
+    return talk(s, '村民', '谢谢，这瓶药水我收下了。').cmd(TALK_UI_OFF).cmd(EV_END)
+
+
+def boss():
+    """The forest's boss (encounter table 1, escape refused), once: flag 12 keeps its map event off."""
+    s = Script().cmd(TALK_UI_ON, b(True))
+    talk(s, '', '巨大的狼挡住了去路！').cmd(TALK_UI_OFF)
+    return s.cmd(EV_EF_ON, H(12)).cmd(5015, H(1)).cmd(EV_END)
+
+
 def sage():
     """Script results: a result window with items, a member joins / leaves, night, game clear; a full heal
     for one ★ (6026 asks, 6027 waits for the answer: yes jumps to label 6, no or too few ★ to label 7)."""
     s = Script().cmd(TALK_UI_ON, b(True))
     talk(s, '贤者', '你想要什么？')
     choose(s, ['礼物', '同伴加入', '同伴离开', '夜晚', '结局', '★治疗'])
-    s.label(0).cmd(TALK_UI_OFF).cmd(6031, W(0), W(0), H(1), H(0), H(2)).cmd(6032).cmd(EV_END)
+    s.label(0).cmd(TALK_UI_OFF).cmd(6031, W(50), W(5), H(1), H(0), H(2)).cmd(6032).cmd(EV_END)
     s.label(1).cmd(6015, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
     s.label(2).cmd(6016, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
     s.label(3).cmd(6046, H(1)).cmd(TALK_UI_OFF).cmd(EV_END)
@@ -168,14 +190,14 @@ def npc(no, x, y, d, anime):
 
 # ---- 7014 map event: no, file, name, x, y, on NPC, NPC no, delete count, wait, multi, wait after,
 #      stop player, near icon, rect (self, target, index, coll, option, option value, w, h, x, y),
-#      flag (none), game data (none)
-def eventer(no, name, x, y, npc_no, target):
+#      flag (AND of the flags; a negative one is off; none when empty), game data (none)
+def eventer(no, name, x, y, npc_no, target, flags=()):
     on_npc = npc_no >= 0
     return (H(no) + S('ev_map_e') + S(name) + H(x) + H(y) + b(on_npc) + H(max(npc_no, 0)) + H(0) + H(0)
             + b(False) + H(0) + b(True) + H(0)
             + b(True) + H(RECT_CHAR if on_npc else RECT_SELF) + H(target) + H(0) + H(0) + H(0) + H(0)
             + H(1) + H(1) + H(0) + H(0)
-            + b(False) + b(False))
+            + (b(True) + H(FLG_AND) + b''.join(H(f) for f in flags) + H(0) if flags else b(False)) + b(False))
 
 
 def rows(records):
@@ -184,16 +206,20 @@ def rows(records):
 
 FILES = {
     'ev_map_c/MAP_02': table(7013, rows([npc(0, 4, 8, DIR_U, 'npc_elder'), npc(1, 2, 6, DIR_R, 'npc_shop'),
-                                         npc(2, 3, 8, DIR_U, 'npc_sage')])),
+                                         npc(2, 3, 8, DIR_U, 'npc_sage'), npc(3, 6, 8, DIR_U, 'npc_villager')])),
     'ev_map_c/MAP_03': table(7013, rows([])),
     'ev_map_e/MAP_02': table(7014, rows([eventer(0, 'TALK_ELDER', 0, 0, 0, RECT_FRONT),
                                          eventer(1, 'TALK_SHOP', 0, 0, 1, RECT_FRONT),
                                          eventer(2, 'TALK_SAGE', 0, 0, 2, RECT_FRONT),
-                                         eventer(3, 'EXIT_02', 4, 2, -1, RECT_PLAYER)])),
-    'ev_map_e/MAP_03': table(7014, rows([eventer(0, 'EXIT_03', 1, 1, -1, RECT_PLAYER)])),
+                                         eventer(3, 'EXIT_02', 4, 2, -1, RECT_PLAYER),
+                                         eventer(4, 'TALK_VILLAGER', 0, 0, 3, RECT_FRONT)])),
+    'ev_map_e/MAP_03': table(7014, rows([eventer(0, 'EXIT_03', 1, 1, -1, RECT_PLAYER),
+                                         eventer(1, 'BOSS_03', 6, 6, -1, RECT_PLAYER, [-12])])),
     'ev_map_e/TALK_ELDER': elder().bytes(),
     'ev_map_e/TALK_SHOP': shopkeeper().bytes(),
     'ev_map_e/TALK_SAGE': sage().bytes(),
+    'ev_map_e/TALK_VILLAGER': villager().bytes(),
+    'ev_map_e/BOSS_03': boss().bytes(),
     'ev_map_e/EXIT_02': exit_to(3, 2, 2, DIR_D).bytes(),
     'ev_map_e/EXIT_03': exit_to(2, 4, 3, DIR_D).bytes(),
     'ev_map_s/START_02': start_event('这里是村子。', 2).bytes(),

@@ -208,8 +208,9 @@ TIPS = [
 ]
 
 # ---- ENCOUNT_LIST_DATA (7008, read by CharacterManager.CreateEncountData) --------------------
-# id, map, x, y, w, h (tile rectangle), rate (% per step), encounter table ids
-ENCOUNT_LISTS = [(0, 3, 0, 0, 100, 100, 8, [0])]
+# id, map, x, y, w, h (tile rectangle), level (GDH.ENC_*: 0 low, 1 middle, 2 high: the steps between
+# encounters), encounter table ids (the boss table 1 is started by the forest's map event, make_maps.py)
+ENCOUNT_LISTS = [(0, 3, 0, 0, 100, 100, 1, [0])]
 
 # ---- ENCOUNT_TABLE_DATA (7009, read by CharacterManager.CreateEncountTable) ------------------
 # id, battle script file, battle script event, Pattrn, Element, Scale (%), DrawPattrn, BackGroundID,
@@ -224,8 +225,8 @@ ENCOUNT_TABLES = [
 
 
 def encount_list(r):
-    id_, map_, x, y, w, h, rate, tables = r
-    return (b''.join(H(v) for v in (id_, map_, x, y, w, h, rate)) + H(len(tables))
+    id_, map_, x, y, w, h, level, tables = r
+    return (b''.join(H(v) for v in (id_, map_, x, y, w, h, level)) + H(len(tables))
             + b''.join(H(t) for t in tables))
 
 

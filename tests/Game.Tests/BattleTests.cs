@@ -8,7 +8,7 @@ using Xunit;
 /// <summary>The battle jobs, played through BattleScene as the player joins it: a new game, the walk
 /// to the forest, then the battle the forest's encounter tables hold (ENCOUNT_TABLE_DATA: 0 slime +
 /// bat, 1 the boss wolf), started as a script's encounter code (5015) starts one:
-/// CharacterManager.OnEncount. One test walks in until the forest's own encounter.</summary>
+/// CharacterManager.OnEncount. One test walks in until the forest's own encounter, one to the boss's tile.</summary>
 public class BattleTests
 {
 	const string CMD = "BattleUI/Canvas_Battle_Command/";
@@ -174,12 +174,33 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void EscapeIsRefusedInABossBattle()
+	public void TheForestsBossIsMetOnItsTileOnceAndEscapeIsRefused()
 	{
-		BattleScene s = Enter(1);
+		FieldRun.NewGame();
+		FieldRun.ToForest();
+		// from the entry (2,2) down to row 6, then right to the boss's tile (6,6), below the rocks
+		for (int i = 0; i < 8 && FieldRun.Tile(FieldRun.Field.MainPlayer).y < 6; i++) FieldRun.Walk("DownArrow");
+		FieldRun.Walk("RightArrow", "RightArrow", "RightArrow", "RightArrow");
+		Assert.Equal("巨大的狼挡住了去路！", Engine.FindPath("System/Canvas_Talk/Message").GetComponent<Text>().text);
+		Run.Commands("tap");
+		HardKeyManager.Instance.IsProc = false;
+		Until(CommandsOn);
+		BattleScene s = Scene;
+		Assert.Equal(new[] { 2 }, Dt.TableEnemyID);		// table 1: the wolf
 		Run.Commands("click " + CMD + "Group2/EscapeButton", "wait 0.5");
 		Assert.Equal(5, TurnState(s));
 		Assert.False(Run.Active("BattleUI/Canvas_Battle_EscapeWindow"));
+		Assert.Equal("BOSS战无法逃跑", Engine.FindPath("System/SystemMessage").GetComponent<Text>().text);
+
+		Run.Commands("tap", "wait 0.5");
+		Dt.btAB[1][0] = 1;
+		AttackUntilWon(s);
+		// the result (the boss's EXP levels the party up: a tap a message)
+		for (int i = 0; i < 10 && Engine.ActiveScene != Scenes.FIELD; i++) Run.Commands("wait 1", "tap");
+		Until(FieldRun.MenuButtonOn);
+		Run.Commands("wait 2");
+		Assert.Equal((6, 6), FieldRun.Tile(FieldRun.Field.MainPlayer));
+		Assert.True(FieldRun.MenuButtonOn());
 	}
 
 	// ---- 7. Win ----------------------------------------------------------------------------------

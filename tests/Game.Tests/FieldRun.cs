@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>A new game played from the title into the field, as the battle and menu tests enter
 /// their scenes. The start map (map 2): the party starts on (4,6); the chest (the gate's key) is on
 /// (5,6), the field item on (4,5), the gate on (4,4), the exit to map 3 on (4,2). Map 3, the forest,
-/// is one encounter area (ENCOUNT_LIST_DATA: table 0, middle rate) with the encounter tables loaded.</summary>
+/// is one encounter area (ENCOUNT_LIST_DATA: table 0, middle level) with the encounter tables loaded.</summary>
 static class FieldRun
 {
 	public static OriginalGameData Dt => SingletonMonoBehaviour<OriginalGameData>.Instance;

@@ -5,7 +5,7 @@ using Xunit;
 
 /// <summary>The field jobs, played from a new game through FieldScene as the player joins it. The
 /// start map (map 2, src/Resources/make_maps.py): the party starts on (4,6) facing down; the elder
-/// stands on (4,8), the shopkeeper on (2,6), the sage on (3,8), the chest on (6,6); the field item
+/// stands on (4,8), the shopkeeper on (2,6), the sage on (3,8), the villager on (6,8), the chest on (6,6); the field item
 /// lies on (4,5), the gate (key: the chest's old key) is on (4,4) in a wall row, the exit to map 3
 /// on (4,2).</summary>
 public class FieldTests
@@ -87,6 +87,13 @@ public class FieldTests
 		Run.Commands("click " + row, "wait 0.3");
 		Assert.Equal(id, Dt.UserSelectItem);
 		Assert.False(Run.Active("FieldUI/Canvas_List_Item"));
+
+		// the villager (6,8) takes a potion shown as the quick item
+		HardKeyManager.Instance.IsProc = true;
+		FieldRun.Walk("DownArrow", "RightArrow", "DownArrow", "RightArrow", "DownArrow");
+		Talk();
+		Assert.Equal("谢谢，这瓶药水我收下了。", Engine.FindPath("System/Canvas_Talk/Message").GetComponent<Text>().text);
+		Assert.Equal(1, Dt.GetItem(id));
 	}
 
 	[Fact]
@@ -180,9 +187,11 @@ public class FieldTests
 
 		FieldRun.Walk("UpArrow");
 		Assert.Equal((4, 5), FieldRun.Tile(Field.MainPlayer));
+		Dt.UserSelectItem = 1;	// the key as the quick item (the item button's list)
 		Run.Commands("key Return", "wait 0.5");
 		Assert.True(Dt.GetGate(0));
 		Assert.Equal(0, Dt.GetItem(1));
+		Assert.Equal(-1, Dt.UserSelectItem);
 		FieldRun.Walk("UpArrow");
 		Assert.Equal((4, 4), FieldRun.Tile(Field.MainPlayer));
 	}
@@ -215,11 +224,13 @@ public class FieldTests
 	public void ScriptResultsGiveItemsChangeThePartyAndTheTileSetAndClearTheGame()
 	{
 		FieldRun.NewGame();
+		int gold = Dt.UserGold;
 		Sage(0, true);
-		Assert.True(Run.Active("FieldUI/Canvas_Battle_Result"));
+		Assert.True(Run.Active("FieldUI/Canvas_Battle_Result/Window/GetSpace"));
 		Run.Commands("wait 2", "tap", "wait 1");
 		Assert.False(Run.Active("FieldUI/Canvas_Battle_Result"));
 		Assert.Equal(2, Dt.GetItem(0));
+		Assert.Equal(gold + 50, Dt.UserGold);
 
 		Sage(1);
 		Assert.Equal(1, Dt.dataParty[2]);
@@ -258,6 +269,8 @@ public class FieldTests
 
 		Talk();
 		Run.Commands("click " + SELECT + "Button0", "wait 1", "tap", "wait 1");
+		Assert.Equal("前往东边的森林", Engine.FindPath(FIELD + "Chapter/Window/Down/ScrollText").GetComponent<Text>().text);
+		Assert.Equal(0, Field.GuideParent.childCount);
 		Run.Commands("click " + FIELD + "MiniMap/Button", "wait 0.5");
 		Assert.Equal("前往东边的森林", Engine.FindPath("FieldUI/Canvas_BigMap/Window/Down/ScrollText").GetComponent<Text>().text);
 		Run.Commands("click FieldUI/Canvas_BigMap/Back", "wait 0.5", "click " + FIELD + "GuideButton", "wait 0.5");
