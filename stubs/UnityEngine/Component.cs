@@ -54,7 +54,8 @@ namespace UnityEngine
 			var co = new Coroutine(this, routine);
 			coroutines.Add(co);
 			Engine.Resume(co);
-			return co;
+			// As Unity: a routine that ends on its first run returns no handle.
+			return co.done ? null : co;
 		}
 
 		public void StopCoroutine(Coroutine routine)

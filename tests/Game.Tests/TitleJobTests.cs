@@ -228,6 +228,9 @@ public class TitleJobTests
 		NewGame();
 		// 村に入った時の会話をタップで送る
 		for (int i = 0; i < 10 && GMessage.Instance.IsActive; i++) Run.Commands("tap", "wait 0.5");
+		// メニューを開いてフィールドへ戻ってから
+		Run.Commands("click FieldUI/Canvas_Field/ItemMenu", "wait 2", "click MenuUI/Canvas_Menu_Top/BackButton");
+		FieldRun.Until(FieldRun.MenuButtonOn);
 		Run.Commands("key Escape", "wait 0.5");
 		Assert.True(Run.Active("FieldUI/Canvas_Field_TitleBack"));
 		Yes("FieldUI/Canvas_Field_TitleBack");
@@ -238,6 +241,13 @@ public class TitleJobTests
 		Assert.True(Run.Active(TOP + "Continue"));
 		Run.Commands("click " + TOP + "Continue", "wait 2");
 		Assert.Equal(Scenes.FIELD, Engine.ActiveScene);
+		// 続きのフィールドが入力を受ける：パッドで歩き、メニューが開く
+		Run.Commands("tap");
+		FieldRun.Until(FieldRun.MenuButtonOn);
+		Run.Commands("drag FieldUI/Canvas_Pad 60", "wait 0.5");
+		Assert.Equal((5, 6), FieldRun.Tile(FieldRun.Field.MainPlayer));
+		Run.Commands("click FieldUI/Canvas_Field/ItemMenu");
+		FieldRun.Until(() => Run.Active("MenuUI/Canvas_Menu_Top"));
 	}
 
 	/// <summary>The field's hero stands at the centre of the tile (tiles 0.24 wide, rows downward).</summary>
