@@ -18,7 +18,7 @@ import os
 from make_tables import Script, B, H, W, b, S
 
 HERE = os.path.dirname(os.path.abspath(__file__))
-EV_END, EV_TALK, EV_JUMP_SELECT, EV_EF_ON = 0, 1, 4, 5
+EV_END, EV_TALK, EV_JUMP_SELECT, EV_EF_ON, EV_WAIT, EV_FADE_OUT = 0, 1, 4, 5, 7, 8
 TALK_UI_ON, TALK_UI_OFF, SEL_SET, SEL_WAIT = 520, 521, 800, 801    # 520: b show the message window
 DIR_U, DIR_D, DIR_R, DIR_L = 0, 1, 2, 3
 RECT_CHAR, RECT_SELF, RECT_PLAYER, RECT_FRONT = 1, 2, 3, 4
@@ -107,14 +107,18 @@ def choose(s, texts):
     return s.cmd(EV_JUMP_SELECT, B(len(texts)), *[B(i) for i in range(len(texts))])
 
 
-def start_event(text, member=-1):
-    """A message, a member joining the party (once: 6015 keeps a member already in it), then 6050."""
+def start_event(text, member=-1, flag=0):
+    """A message, a member joining the party (once: 6015 keeps a member already in it), a sub-chapter's
+    done flag with the chapter redraw (6025), then 6050."""
     s = Script().cmd(TALK_UI_ON, b(True))
     if text:
         talk(s, '', text)
     if member >= 0:
         s.cmd(6015, H(member))
-    return s.cmd(TALK_UI_OFF).cmd(6050).cmd(EV_END)
+    s.cmd(TALK_UI_OFF)
+    if flag:
+        s.cmd(EV_EF_ON, H(flag)).cmd(6025)
+    return s.cmd(6050).cmd(EV_END)
 
 
 def elder():
@@ -148,10 +152,14 @@ def villager():
 
 
 def boss():
-    """The forest's boss (encounter table 1, escape refused), once: flag 12 keeps its map event off."""
+    """The forest's boss (encounter table 1, escape refused), once: flag 12 keeps its map event off. The
+    wait holds the script while the battle runs (the field plays no events once the encounter is set); back
+    in the field it uncovers the screen the script's battle left covered, and as a lost battle ends in the
+    game over, sets the third sub-chapter's done flag 20 and redraws the chapter (6025)."""
     s = Script().cmd(TALK_UI_ON, b(True))
     talk(s, '', '巨大的狼挡住了去路！').cmd(TALK_UI_OFF)
-    return s.cmd(EV_EF_ON, H(12)).cmd(5015, H(1)).cmd(EV_END)
+    s.cmd(EV_EF_ON, H(12)).cmd(5015, H(1)).cmd(EV_WAIT, H(1))
+    return s.cmd(EV_FADE_OUT, H(10)).cmd(EV_EF_ON, H(20)).cmd(6025).cmd(EV_END)
 
 
 def sage():
@@ -223,7 +231,7 @@ FILES = {
     'ev_map_e/EXIT_02': exit_to(3, 2, 2, DIR_D).bytes(),
     'ev_map_e/EXIT_03': exit_to(2, 4, 3, DIR_D).bytes(),
     'ev_map_s/START_02': start_event('这里是村子。', 2).bytes(),
-    'ev_map_s/START_03': start_event('').bytes(),
+    'ev_map_s/START_03': start_event('', flag=10).bytes(),
     # treasure: no, map, x, y, item, count, ★ cost, -999, event file, event name (the chest holds the key)
     'ev_map_t/SET_TREASURE_00': table(7018, rows([H(0) + H(2) + H(6) + H(6) + H(1) + H(1) + H(0) + H(-999)
                                                   + S('') + S('')])),

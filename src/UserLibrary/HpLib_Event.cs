@@ -32,6 +32,8 @@ namespace UserLibrary
 	 *    5  EV_EF_ON        H flag on
 	 *    6  EV_EF_OFF       H flag off
 	 *    7  EV_WAIT         H frames to wait
+	 *    8  EV_FADE_OUT     F2 seconds -> FadeOut: uncovers the screen (a script's battle leaves it
+	 *                       covered for the script that goes on in the field)
 	 *  Every other code (500-899 talk/select, 5000-7999 game codes) goes to GameEvent(code).
 	 *
 	 *  Play(slot) runs commands one after another until the event ends, a talk starts, or a command
@@ -61,6 +63,7 @@ namespace UserLibrary
 		public const int EV_EF_ON			= 5;
 		public const int EV_EF_OFF			= 6;
 		public const int EV_WAIT			= 7;
+		public const int EV_FADE_OUT		= 8;
 
 		//--------------------会話系-------------------------
 		public const int EV_TALK_RANGE_S			= AdventureEventHeader.EV_TALK_RANGE_S;
@@ -402,6 +405,10 @@ namespace UserLibrary
 						waitCount[playingNumber] = -1;
 					}
 				}
+				return true;
+
+			case EV_FADE_OUT:
+				FadeOut(GetReadEventFloatShort(2));
 				return true;
 			}
 			return GameEvent(_code);

@@ -201,6 +201,11 @@ public class BattleTests
 		Run.Commands("wait 2");
 		Assert.Equal((6, 6), FieldRun.Tile(FieldRun.Field.MainPlayer));
 		Assert.True(FieldRun.MenuButtonOn());
+		// the boss's script goes on in the field: the screen uncovered, the third sub-chapter done
+		Assert.Equal(0f, Engine.FindPath("System/Canvas_Fade").GetComponent<CanvasGroup>().alpha);
+		Assert.Equal(100, Dt.GetChapterProgress(1));
+		Run.Commands("drag FieldUI/Canvas_Pad 0 -60", "wait 0.5");
+		Assert.Equal((6, 7), FieldRun.Tile(FieldRun.Field.MainPlayer));
 	}
 
 	// ---- 7. Win ----------------------------------------------------------------------------------

@@ -276,6 +276,16 @@ public class FieldTests
 		Run.Commands("click FieldUI/Canvas_BigMap/Back", "wait 0.5", "click " + FIELD + "GuideButton", "wait 0.5");
 		Assert.StartsWith("目的地不在这块区域内", Engine.FindPath("System/SystemMessage").GetComponent<Text>().text);
 		Assert.Equal(0, Field.GuideParent.childCount);
+
+		// arriving in the forest finishes the second sub-chapter: chapter 2, the guide to the boss's (6,6)
+		Run.Commands("tap", "wait 0.5");
+		FieldRun.Walk("UpArrow");
+		FieldRun.ToForest();
+		Assert.Equal("击败森林里的魔物", Engine.FindPath(FIELD + "Chapter/Window/Down/ScrollText").GetComponent<Text>().text);
+		Assert.Equal("CHAPTER 2", Engine.FindPath(FIELD + "Chapter/Window/Up/Chapter").GetComponent<Text>().text);
+		Run.Commands("click " + FIELD + "GuideButton", "wait 0.5");
+		(int x, int y) next = FieldRun.Tile(Field.GuideParent.GetChild(0));
+		Assert.Equal(1, System.Math.Abs(next.x - 6) + System.Math.Abs(next.y - 6));
 	}
 
 	[Fact]
