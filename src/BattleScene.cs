@@ -2785,6 +2785,7 @@ public class BattleScene : BaseScene
 			// The title path saves, clears the held scene data and skips the fade-out, because the
 			// title sets up its own screen.
 			_sceneTitle.LoadAfterInitSetting(true);
+			Evt.DeleteAllEventer();
 			m_isFadeOutSkip = true;
 			SingletonMonoBehaviour<CaptureManager>.Instance.Init(false);
 			this.ui.SetUIActive(UserUI.eUIKind.Canvas_Capture, false);

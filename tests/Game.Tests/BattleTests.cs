@@ -173,19 +173,28 @@ public class BattleTests
 		Assert.Equal(said == "战术性撤退成功！" ? 21 : 22, TurnState(s));
 	}
 
-	[Fact]
-	public void TheForestsBossIsMetOnItsTileOnceAndEscapeIsRefused()
+	/// <summary>A new game into the forest, then from the entry (2,2) down to row 6 and right onto the
+	/// boss's tile (6,6), below the rocks, with the data set (_setup) before the last step; waits until
+	/// the boss battle takes commands.</summary>
+	static BattleScene ToBoss(System.Action<OriginalGameData> setup = null)
 	{
 		FieldRun.NewGame();
 		FieldRun.ToForest();
-		// from the entry (2,2) down to row 6, then right to the boss's tile (6,6), below the rocks
 		for (int i = 0; i < 8 && FieldRun.Tile(FieldRun.Field.MainPlayer).y < 6; i++) FieldRun.Walk("DownArrow");
-		FieldRun.Walk("RightArrow", "RightArrow", "RightArrow", "RightArrow");
+		FieldRun.Walk("RightArrow", "RightArrow", "RightArrow");
+		setup?.Invoke(Dt);
+		FieldRun.Walk("RightArrow");
 		Assert.Equal("巨大的狼挡住了去路！", Engine.FindPath("System/Canvas_Talk/Message").GetComponent<Text>().text);
 		Run.Commands("tap");
 		HardKeyManager.Instance.IsProc = false;
 		Until(CommandsOn);
-		BattleScene s = Scene;
+		return Scene;
+	}
+
+	[Fact]
+	public void TheForestsBossIsMetOnItsTileOnceAndEscapeIsRefused()
+	{
+		BattleScene s = ToBoss();
 		Assert.Equal(new[] { 2 }, Dt.TableEnemyID);		// table 1: the wolf
 		Run.Commands("click " + CMD + "Group2/EscapeButton", "wait 0.5");
 		Assert.Equal(5, TurnState(s));
@@ -302,9 +311,11 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void BackToTitleLandsOnAWorkingTitleWhoseContinueReturnsToTheForest()
+	public void BackToTitleLandsOnAWorkingTitleWhoseContinueReturnsToTheForestWithTheBossUnbeaten()
 	{
-		Lose();
+		BattleScene s = ToBoss(dt => dt.dataUser[3] = 1);
+		Run.Commands("click " + CMD + "Group1/GuardButton");
+		Until(() => TurnState(s) == 19 && Run.Active(LOSE + "Retry"));
 		Run.Commands("click " + LOSE + "Back", "wait 0.3", "click " + LOSE + "Check/Window/Yes", "wait 4");
 		Assert.Equal(Scenes.TITLE, Engine.ActiveScene);
 		Run.Commands("tap", "wait 0.5");
@@ -312,6 +323,7 @@ public class BattleTests
 		Run.Commands("click TitleUI/CanvasTitle/ButtonSpace/Continue");
 		Until(FieldRun.MenuButtonOn);
 		Assert.Equal(3, Dt.UserMapID);
+		Assert.Equal(0, Dt.GetChapterProgress(1));	// the boss's script ended with the battle left for the title
 	}
 
 	// ---- 6. Auto ---------------------------------------------------------------------------------
