@@ -372,7 +372,7 @@ public class BaseScene : MonoBehaviour {
         // The events are advanced first, so the stop check sees the state after this frame's
         // processing.
         IsPlayAllEvent(); // イベント処理データ読めるだけ読む
-        return IsStopEventPlayng();
+        return IsEventPlaying() || IsStopEventPlayng();
     }
 
     /// <summary>
