@@ -458,8 +458,10 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager> {	// Effect�
 		if( this.ViewList [_index].IsWaiting) {
 			this.ViewList [_index].IsWaiting = false;
 			Script_SpriteStudio_Root m_eff = this.ViewList [_index].ViewObject.GetComponentInChildren<Script_SpriteStudio_Root>();	// エフェクトスクリプト
+			EffectViewClass _view = this.ViewList [_index];
 			if( this.ViewList [_index].DelayTime > 0) {
 				StartCoroutine( Util.DelayMethodTime( this.ViewList [_index].DelayTime, () => {
+					if( m_eff == null || _view.IsPause || m_eff.StatusIsRequestPlayEnd) { return; }
 					m_eff.FlagHideForce = false;
 					m_eff.AnimationPlay( -1, -1, -1, 0f, Script_SpriteStudio_Root.PlayStyle.NO_CHANGE);
 			}));
@@ -715,8 +717,8 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager> {	// Effect�
 			if( !this.ViewList [i].IsView) { continue; }
 			if( this.ViewList [i].IsPause) { continue; }
 			if( !this.ViewList [i].IsTraking) { continue; }
-			// Stops the whole loop at the first tracked view whose scene kind does not match.
-			if( !this.ViewList [i].IsCheckSceneKind( this.TrakingSceneKind)) { return; }
+			// Skips a tracked view whose scene kind does not match.
+			if( !this.ViewList [i].IsCheckSceneKind( this.TrakingSceneKind)) { continue; }
 			this.ViewList [i].TrakingProc();
 		}
 	}
