@@ -35,13 +35,12 @@ public class MinimapController : MonoBehaviour
 
         SelfMask = (RectTransform)SelfImage.transform.parent;
         // If the scaled map is still smaller than the mask on either axis, both axes grow by the
-        // smaller mask/map ratio. That keeps the aspect ratio, but one axis can stay smaller than
-        // the mask.
+        // larger mask/map ratio. That keeps the aspect ratio and makes both axes cover the mask.
         if (SelfMask.sizeDelta.x > SelfImage.rectTransform.sizeDelta.x || SelfMask.sizeDelta.y > SelfImage.rectTransform.sizeDelta.y)
         {
             float x = SelfMask.sizeDelta.x / SelfImage.rectTransform.sizeDelta.x;
             float y = SelfMask.sizeDelta.y / SelfImage.rectTransform.sizeDelta.y;
-            float scale = x > y ? y : x;
+            float scale = x > y ? x : y;
             SelfImage.rectTransform.sizeDelta = new Vector2(SelfImage.rectTransform.sizeDelta.x * scale, SelfImage.rectTransform.sizeDelta.y * scale);
         }
 
