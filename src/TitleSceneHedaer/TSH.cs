@@ -46,7 +46,7 @@ namespace TitleSceneHedaer {
         /// </summary>
         public const string TITLE_NAME_CHECK_TEXT_PATH =        "Check/Window/Text"; //名前置き換え文字列テキストパス
         public const string TITLE_NAME_CHECK_YES_BUTTON_PATH =  "Check/Window/ButtonSpace/Yes"; //確認ボタンへのパス
-        public const string TITLE_NAME_CHECK_NO_BUTTON_PATH =   "Check/Window/ButtonSpace/Yes"; //キャンセルボタンへのパス
+        public const string TITLE_NAME_CHECK_NO_BUTTON_PATH =   "Check/Window/ButtonSpace/No"; //キャンセルボタンへのパス
         /// <summary>
         /// The EULA paths also start at Window but resolve under the EULA object, so they share a
         /// prefix with the name paths without pointing at the same node.
