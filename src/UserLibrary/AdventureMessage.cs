@@ -15,7 +15,7 @@ namespace UserLibrary
 			Init ();
 		}
 
-		protected void Init()
+		protected virtual void Init()
 		{
 
 		}
