@@ -553,15 +553,18 @@ namespace UserLibrary
                     exdata[1] = (short)ReadEvent(ReadType.HALFWORD);
                     isex[0] = GetReadEventBool();
                     exdata[2] = (short)ReadEvent(ReadType.HALFWORD);
-                    // The callback reads exdata and isex when the delay fires, not now. It
-                    // therefore uses whatever those shared arrays hold at that moment.
+                    // The callback uses copies of the values taken now, so later commands that
+                    // write the shared arrays do not change them.
+                    var m_delayFrameMode = exdata[0];
+                    var m_delayFrameNo = exdata[1];
+                    var m_delayFrameActive = isex[0];
                     StartCoroutine(Util.DelayMethodFrame(exdata[2],
                         () =>
                         {
                             CharacterManager.Instance.SetActive(
-                                exdata[0],
-                                exdata[1],
-                                isex[0]
+                                m_delayFrameMode,
+                                m_delayFrameNo,
+                                m_delayFrameActive
                                 );
                         }));
                     break;
@@ -574,13 +577,16 @@ namespace UserLibrary
                     // A delay in seconds follows the flag. The argument 1 is passed through to
                     // GetReadEventFloatShort unchanged.
                     exdataf[0] = GetReadEventFloatShort(1);
+                    var m_delayTimeMode = exdata[0];
+                    var m_delayTimeNo = exdata[1];
+                    var m_delayTimeActive = isex[0];
                     StartCoroutine(Util.DelayMethodTime(exdataf[0],
                         () =>
                         {
                             CharacterManager.Instance.SetActive(
-                                exdata[0],
-                                exdata[1],
-                                isex[0]
+                                m_delayTimeMode,
+                                m_delayTimeNo,
+                                m_delayTimeActive
                                 );
                         }, true));
                     break;
