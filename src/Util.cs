@@ -279,9 +279,9 @@ public class Util : MonoBehaviour {
 
         float cos = Vector2.Dot(_v1, _v2) / (v1Length * v2Length);
 
-        // Rounding can push cos just past ±1, where Acos gives NaN; such cases return 0, including
-        // exact opposites that drift to just below -1.
-        if (cos > 1.0f || cos < -1.0f) { return 0.0f; }
+        // Rounding can push cos just past ±1, where Acos gives NaN; such cases are clamped back
+        // into range, so exact opposites that drift to just below -1 still give π.
+        if (cos > 1.0f || cos < -1.0f) { cos = Mathf.Clamp(cos, -1.0f, 1.0f); }
 
         return Mathf.Acos(cos);
     }
