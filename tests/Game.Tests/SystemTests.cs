@@ -7,7 +7,7 @@ using UserLibrary;
 using Xunit;
 
 /// <summary>The jobs that run beside the scenes: save data, the purchase, ads, the reminder, analytics,
-/// the frame rate and play time (issue 14).</summary>
+/// the frame rate and play time.</summary>
 public class SystemTests
 {
 	const string ADS_DELETE_ITEM = "kemcoit01330000";

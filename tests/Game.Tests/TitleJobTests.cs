@@ -5,7 +5,7 @@ using UnityEngine;
 using UserLibrary;
 using Xunit;
 
-/// <summary>The title's jobs beside the new game (issue 11), each from the start, on the saves a
+/// <summary>The title's jobs beside the new game, each from the start, on the saves a
 /// previous run left in the same folder.</summary>
 public class TitleJobTests
 {
