@@ -281,7 +281,7 @@ public class Util : MonoBehaviour {
 
         // Rounding can push cos just past ±1, where Acos gives NaN; such cases are clamped back
         // into range, so exact opposites that drift to just below -1 still give π.
-        if (cos > 1.0f || cos < -1.0f) { cos = Mathf.Clamp(cos, -1.0f, 1.0f); }
+        cos = Mathf.Clamp(cos, -1.0f, 1.0f);
 
         return Mathf.Acos(cos);
     }
