@@ -174,7 +174,7 @@ public class BattleTests
 	}
 
 	/// <summary>A new game into the forest, then from the entry (2,2) down to row 6 and right onto the
-	/// boss's tile (6,6), below the rocks, with the data set (_setup) before the last step; waits until
+	/// boss's tile (6,6), below the rocks, with the data set (setup) before the last step; waits until
 	/// the boss battle takes commands.</summary>
 	static BattleScene ToBoss(System.Action<OriginalGameData> setup = null)
 	{
