@@ -921,10 +921,8 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 		float duration		= fpsMane.Duration;
 		if(duration < 1.0f)
 			return;
-		fpsMane.Duration	-= duration;
-
-		// The whole elapsed time is taken off Duration, while only whole seconds are added.
 		PlayTimePrevAdd		= (int)duration;
+		fpsMane.Duration	-= PlayTimePrevAdd;
 		UserPlayTime		+= PlayTimePrevAdd;
 	}
 

@@ -514,13 +514,14 @@ public class SystemTests
 		dt.UpdatePlayTime();
 		int before = dt.UserPlayTime;
 		// フィールド・戦闘・メニューは毎フレーム UpdatePlayTime を呼ぶ
-		for (int i = 0; i < 5 * 60; i++)
+		// 3 分：端数を捨てる時計なら 2 秒以上遅れる
+		for (int i = 0; i < 180 * 60; i++)
 		{
 			Engine.Step();
 			dt.UpdatePlayTime();
 		}
 		int played = dt.UserPlayTime - before;
-		Assert.InRange(played, 4, 5);
+		Assert.InRange(played, 179, 180);
 		dt.ProcAutoSave(0);
 		Run.Commands("wait 0.1");
 
