@@ -1263,7 +1263,7 @@ public class BattleScene : BaseScene
 									}
 									else
 									{
-										if(this.dt.btCount[_type][8] == 1)
+										if(this.dt.btCount[this.dt.GetEnemyType(_type)][8] == 1)
 										{
 											_value = 2;
 										}
@@ -3589,9 +3589,7 @@ public class BattleScene : BaseScene
 		if (!this.isEx[IS_FLASH_IMAGE_PROC])
 			return;
 
-		// The flash ends once the normalised time passes 0.5, which is half of FlashTime. Only the
-		// first half of FlashCurve is ever evaluated.
-		if (this.exDataf[F_FLASH_IMAGE_TIME] > 0.5f)
+		if (this.exDataf[F_FLASH_IMAGE_TIME] > 1f)
 		{
 			this.FlashImageEnd();
 			return;
@@ -5590,9 +5588,7 @@ public class BattleScene : BaseScene
 			this.isEx[IS_LOSE] = false;
 		}
 
-		// This waits on the enemy parent's alpha, not on the game-over canvas that was faded in
-		// above.
-		if (this.ui.GetUIAlpha(UserUI.eUIKind.Canvas_Battle_EnemyParent) < 0.9999f) return true;
+		if (this.ui.GetUIAlpha(UserUI.eUIKind.Canvas_Battle_GameOver) < 0.9999f) return true;
 
 		this.SetChangeTurnTimeWait(19, this.nextActionWait[NE_AC_WAIT_LOSE_IN], false);
 		return false;
