@@ -513,9 +513,6 @@ public class GShop {
 				break;
 
 			case Billing.RET_FAILED:	//処理失敗
-			// RET_INIT is also taken as an end state, so a request the Java side never answers
-			// still ends the shop.
-			case Billing.RET_INIT:
 				SubProc = SUB_PROC_END;
 				break;
 

@@ -295,7 +295,7 @@ public class EffectManager : SingletonMonoBehaviour<EffectManager> {	// Effectã‚
 				int _countRemove = 0;
 				for( j = _maxRemove - 1; j >= 0; --j) {
 					if( this.IndexList [i] < this.RemoveIndexList [j]) { break; }
-					if( this.IndexList [i] == this.RemoveIndexList [j]) { this.IndexList [i] = -1; break; }
+					if( this.IndexList [i] == this.RemoveIndexList [j]) { this.IndexList [i] = -1; _countRemove = 0; break; }
 					++_countRemove;
 				}
 				this.IndexList [i] -= _countRemove;

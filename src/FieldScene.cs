@@ -1501,7 +1501,7 @@ public class FieldScene : BaseScene
 	{
 		LoadingManager lmgr = LoadingManager.Instance;
 		lmgr.InitAction(true, false);
-		lmgr.SetAction(LoadMapChange, 3);
+		lmgr.SetAction(LoadMapChange, 4);
 		lmgr.LoadStart();
 	}
 
@@ -1584,8 +1584,7 @@ public class FieldScene : BaseScene
 			}
 		}
 
-		// Each finished stage increases the loading progress count. This map change was registered
-		// with 3 in StartMapChange.
+		// Each finished stage increases the loading progress count.
 		LoadingManager.Instance.NowProcCount++;
 
 		count = EventerParent.childCount;
