@@ -3418,9 +3418,9 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 				}
 			}
 
-			// Skill reset-time column 10 is used whenever it is below 20. Value 20 with a nonzero
-			// amount walks slots 0–9, and values below 19 set a single slot.
-			if(skillEfData[id, 10] < BT_COUNT_NOW_AC || skillEfData[id, 10] < 20)
+			// Skill reset-time column 10 below 10 sets a single slot. Value 20 with a nonzero
+			// amount walks slots 0–9.
+			if(skillEfData[id, 10] < BT_COUNT_NOW_AC || skillEfData[id, 10] == 20)
 			{
 				if(skillEfData[id, 11] != 0)
 				{
@@ -3432,6 +3432,7 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 						{
 							len		= tlen;
 							if(len >= BT_COUNT_NOW_AC)	break;
+							tlen++;
 						}
 						if(skillEfData[id, 1] == 0)
 						{
@@ -3516,7 +3517,7 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 			return false;
 		if(skillEfData[_id, 13] != 19)
 			return false;
-		if(skillEfData[_id, 10] < BT_COUNT_NOW_AC || skillEfData[_id, 10] < 20)
+		if(skillEfData[_id, 10] < BT_COUNT_NOW_AC || skillEfData[_id, 10] == 20)
 		{
 			if( skillEfData[_id, 11] != 0 )
 				return false;

@@ -77,12 +77,12 @@ def skill(r):
 # ---- SKILL_EF_DATA (7001) -------------------------------------------------------------------
 # id, [1] 0 user side / 1 other side, [2] type (0 damage by player stats, 1 by enemy stats,
 # 4 heal % of max HP), [3] stat (2 AT, 19 none), [4] power (W), [5] element (21 none), [6] element %,
-# [7] critical, [8] state (19 none), [9] rate, [10] reset slot (20 none), [11], [12] buff (10 none),
-# [13] cure (19 none), [14] special, [15] recoil
+# [7] critical, [8] state (19 none), [9] rate, [10] reset slot (19 none, 20 all), [11],
+# [12] buff (10 none), [13] cure (19 none), [14] special, [15] recoil
 SKILL_EFS = [
-    (0, 1, 0, 2, 150, 21, 0, 10, 19, 0, 20, 0, 10, 19, 0, 0),
-    (1, 0, 4, 19, 30, 21, 0, 0, 19, 0, 20, 0, 10, 19, 0, 0),
-    (2, 1, 1, 2, 120, 21, 0, 5, 19, 0, 20, 0, 10, 19, 0, 0),
+    (0, 1, 0, 2, 150, 21, 0, 10, 19, 0, 19, 0, 10, 19, 0, 0),
+    (1, 0, 4, 19, 30, 21, 0, 0, 19, 0, 19, 0, 10, 19, 0, 0),
+    (2, 1, 1, 2, 120, 21, 0, 5, 19, 0, 19, 0, 10, 19, 0, 0),
 ]
 
 
