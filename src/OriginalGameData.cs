@@ -3568,12 +3568,12 @@ public class OriginalGameData : SaveDataManager<OriginalGameData>
 		{
 			// Immunity (state 18) wins over resistance (17). A used immunity bit is recorded so
 			// UpdateState can remove it at end of turn.
-			if( ( btST[_type][18] & bit ) > 0 || IsAllEL )
+			if( ( btST[_type][18] & bit ) > 0 && !IsAllEL )
 			{
 				elementInvalidBit[_type]	|= bit;
 				return 0;
 			}
-			if( ( btST[_type][17] & bit ) > 0 || IsAllEL )
+			if( ( btST[_type][17] & bit ) > 0 && !IsAllEL )
 			{
 				return 0.5f;
 			}

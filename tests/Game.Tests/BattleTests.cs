@@ -119,6 +119,12 @@ public class BattleTests
 		int slot = Dt.GetBattleSkillDataID(0, 0, 2);
 		Assert.Equal(2, Dt.btSK_PL[0, slot, OriginalGameData.BT_SK_CT]);
 		Assert.True(Dt.btAB[0][0] > 40);
+
+		// 强击 (effect 0) of all the elements (22) passes the resistances
+		s = Enter(0, null, dt => { dt.skillEfData[0, 5] = 22; dt.skillEfData[0, 6] = 100; });
+		int hp = Dt.btAB[1][0];
+		Run.Commands("click " + PLAYERS + "Player1", "wait 0.5", "click " + SKILLS + "Row0", "wait 0.1", "click " + SKILLS + "Row0", "wait 2");
+		Assert.True(Dt.btAB[1][0] < hp);
 	}
 
 	[Fact]
