@@ -984,9 +984,9 @@ public class CaptureManager : SingletonMonoBehaviour<CaptureManager>
 		string filePath = this.CaptureImagePath ;
 		string tmpName = this.CaptureImageName ;
 		
-		// Off Android nothing is copied. The capture stays at its original path and the state is
-		// reset.
-		if( Application.platform != RuntimePlatform.Android )
+		// Off Android, or when the capture failed, nothing is copied. The capture stays at its
+		// original path and the state is reset.
+		if( Application.platform != RuntimePlatform.Android || this.IsCaptureError == true )
 		{
 			yield return null ;
 			this.Init( false ) ;
