@@ -2176,6 +2176,10 @@ public class MenuScene: BaseScene
             dt.SetPartyHp( dt.GetPartyHP() + exData[I_SINGLE_REC_VALUE] );
             break;
         case UserUI.eButtonUniquType.Menu_Recovary_All:
+            if( GetRecovaryItem() < RecovaryAllItemCount )
+            {
+                break;
+            }
             m_sub = RecovaryAllItemCount;
             dt.SetPartyHp(dt.GetPartyMaxHP());
             ChangeRecovaryToTop();
